@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Guard state; it lasts only while block is held.
+/// </summary>
+public class BlockState : BasePlayerState
+{
+    private PlayerControl _parent;
+
+    /// <summary>
+    /// Each re-entry while blocking turns the character to face the enemy again.
+    /// </summary>
+    public override void ReloadState(ReloadStateParam reloadData = null)
+    {
+        _parent.ForceFacingEnemy();
+    }
+
+    public override void EnterState()
+    {
+        _parent.audioHandle.PlaySound(SoundIndex.JUMP);
+        _parent.animator.Play("Block");
+    }
+
+    public override void CheckNextState()
+    {
+        if (!_parent.inputCtr.blockHold)
+        {
+            _parent.ChangeState(_parent.idleState);
+        }
+    }
+
+    public override void ExitState()
+    { }
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+
+/// <summary>
+/// Ranged move. It fires one particle effect and one projectile at their timeCreate, alternating
+/// hands between uses.
+/// </summary>
+public class NormalMoveState : NpcBaseState
+{
+
+	#region Properties
+
+	private NpcControl _parent;
+
+	private bool isLeftHand;
+	private NormalMoveData stateData;
+
+	private float _runStateTime;
+
+	private bool isSpawnParticle, isSpawnProjectile;
+	#endregion
+
+	#region Functions
+	public void ResetMove()
+	{
+		isLeftHand = !isLeftHand;
+        // ResetMove and PlaySkillOne each charge kiCost again, without checking CanEnterState.
+        _parent.KI -= stateData.kiCost;
+		_parent.ForceFacingEnemy();
+		_parent.audioHandle.PlaySound(SoundIndex.BEAM);
+		if (isLeftHand)
+			_parent.animator.Play("Normal_Skill_5");
+	}
+
+	private void SpawnParticleFX()
+	{
+		Transform particleGO = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
+		particleGO.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
+		particleGO.right = _parent.GetSkillDirection();
+	}
+
+	private void SpawnProjectile()
+	{
+		Transform projectileGO =
+			_parent.effectSpam.SpawnPrefab(stateData.projectile.prefab);
+		projectileGO.position = _parent.CalculatorSpawnPosition(stateData.projectile.offset);
+		projectileGO.right = _parent.GetSkillDirection();
+
+		projectileGO.GetComponent<BaseSkill>().StartSkill(_parent);
+	}
+
+	public override void EnterState()
+	{
+		_parent.KI -= stateData.kiCost;
+		_parent.ForceFacingEnemy();
+		_parent.audioHandle.PlaySound(SoundIndex.KAMEHAMEHA_BLOCK);
+		if (isLeftHand)
+			_parent.animator.Play("Normal_Skill_4");
+	}
+
+	public void PlaySkillOne()
+	{
+		isLeftHand = !isLeftHand;
+        _parent.KI -= stateData.kiCost;
+		_parent.ForceFacingEnemy();
+		_parent.audioHandle.PlaySound(SoundIndex.BEAM);
+		if (isLeftHand)
+			_parent.animator.Play("Normal_Skill_1");
+	}
+
+	public override void CheckNextState()
+	{
+		if (_runStateTime > stateData.endTime)
+		{
+			_parent.aiControl.NormalMoveThinging();
+		}
+	}
+
+	public override void ExitState()
+	{
+		// ExitState flips isLeftHand too, so the hand after a full cycle depends on how many flips
+		// happened.
+		isLeftHand = !isLeftHand;
+	}
+
+	public override void LoadData()
+	{
+		stateData = _parent.currentPowerData.normalMoveData;
+		// Pools are prepared ahead of time, with 5 projectiles and 3 particle effects.
+		_parent.effectSpam.AddNewPrefab(stateData.projectile.prefab, 5, 0.071f);
+		_parent.effectSpam.AddNewPrefab(stateData.particleFx.prefab, 3, 0.107f);
+	}
+
+	public override void ExcuseState()
+	{
+		// This state's clock counts up from its current value, and entry never resets it.
+		_runStateTime += Time.deltaTime;
+		// Each spawn is gated by its own flag, so it happens once; nothing in this class clears
+		// the flags.
+		if (_runStateTime > stateData.particleFx.timeCreate && !isSpawnParticle)
+		{
+			SpawnParticleFX();
+			isSpawnParticle = true;
+		}
+		if (_runStateTime > stateData.projectile.timeCreate && !isSpawnProjectile)
+		{
+			SpawnProjectile();
+			isSpawnProjectile = true;
+		}
+	}
+
+	public override bool CanEnterState()
+	{
+		return _parent.KI >= stateData.kiCost;
+	}
+    #endregion
+}
