@@ -1,7 +1,5 @@
 using System;
-using Stores;
 using UnityEngine;
-using UnityEngine.XR.WSA;
 
 public class AdsManager : SingletonMono<AdsManager>
 {

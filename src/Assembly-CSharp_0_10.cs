@@ -113,6 +113,17 @@ public class UltimateMoveS3Data
 }
 
 [System.Serializable]
+public class AtkStateData
+{
+    public SoundIndex atkSound;
+    public float spdMax;
+    public float moveTime;
+    public float friction;
+    public float endTime;
+    public float changeTime;
+}
+
+[System.Serializable]
 public class SuperMoveData
 {
     public SoundIndex pushSound;

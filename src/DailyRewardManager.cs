@@ -56,15 +56,15 @@ public class DailyRewardManager : Singleton<DailyRewardManager>, ISaveData
                 dialogParams.msg = $"Your daily reward: {data.Amount} Zenni!!";
                 break;
             case DailyRewardType.Xeno:
-                var index = SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "Boss4");
+                SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "Boss4");
                 dialogParams.msg = $"Your daily reward: Xeno Fighter!!";
                 break;
             case DailyRewardType.Girl_Saiyan:
-                var girlsaiyanIndex = SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "Boss8");
+                SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "Boss8");
                 dialogParams.msg = $"Your daily reward: Saiyan Fighter!!";
                 break;
             case DailyRewardType.BlackGoku3:
-                var blackGoku3dIndex = SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "GOD BLACK GOKU");
+                SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, "GOD BLACK GOKU");
                 dialogParams.msg = $"Your daily reward: God Black Goku Fighter!!";
                 break;
         }

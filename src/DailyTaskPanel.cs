@@ -219,7 +219,7 @@ public class DailyTaskPanel : MonoBehaviour
 			SingletonMono<DataManager>.I.saveData.refreshDailyTaskReward = true;
 			// Resets tasks in place, and the refresh flag set just before keeps this from being
 			// repeated.
-			SingletonMono<DataManager>.I.ResetDailyTask(reset: false);
+			SingletonMono<DataManager>.I.ResetDailyTask(newday: false);
 			SingletonMono<DataManager>.I.ViewRewaredAds();
 			SingletonMono<DataManager>.I.SaveGameData();
 			RefreshDailyTask();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CustomUtility;
 
 /// <summary>
 /// Charges KI, or transforms to the next power level when KI is already full.

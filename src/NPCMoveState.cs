@@ -1,4 +1,3 @@
-using CustomUtility;
 using UnityEngine;
 
 /// <summary>

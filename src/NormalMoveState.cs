@@ -86,8 +86,8 @@ public class NormalMoveState : NpcBaseState
 	{
 		stateData = _parent.currentPowerData.normalMoveData;
 		// Pools are prepared ahead of time, with 5 projectiles and 3 particle effects.
-		_parent.effectSpam.AddNewPrefab(stateData.projectile.prefab, 5, 0.071f);
-		_parent.effectSpam.AddNewPrefab(stateData.particleFx.prefab, 3, 0.107f);
+		_parent.effectSpam.AddNewPrefab(stateData.projectile.prefab, 5, 10);
+		_parent.effectSpam.AddNewPrefab(stateData.particleFx.prefab, 3, 10);
 	}
 
 	public override void ExcuseState()

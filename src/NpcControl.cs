@@ -519,7 +519,7 @@ public class NpcControl : BaseCharacter
 		else if (_oppenent.stateID == StateID.BlockStateID && !hitData.canBreakBlock)
 		{
 			// A blocked hit makes the combo reload with a flag that differs from a landed hit.
-			AtkReloadParam reloadParam = new AtkReloadParam(false, isReload: true);
+			AtkReloadParam reloadParam = new AtkReloadParam(false, true);
 			currentState.ReloadState(reloadParam);
 			if (stateID == StateID.AtkComboStateID)
 			{
@@ -541,7 +541,7 @@ public class NpcControl : BaseCharacter
 			audioHandle.PlaySound(hitData.hitSound);
 			if (stateID == StateID.AtkComboStateID)
 			{
-				AtkReloadParam reloadParam2 = new AtkReloadParam(true, isReload: false);
+				AtkReloadParam reloadParam2 = new AtkReloadParam(true, false);
 				currentState.ReloadState(reloadParam2);
 			}
 		}

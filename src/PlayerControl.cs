@@ -412,7 +412,7 @@ public class PlayerControl : BaseCharacter
 	public override void OnDead()
 	{
 		SingletonMono<InGameManager>.I.BattleEnd(isWin: false);
-		SingletonMono<InGameGUI>.I.ActEndFight(isWin: false);
+		SingletonMono<InGameGUI>.I.ActEndFight(isPlayerWin: false);
 		_oppenent.OnWin();
 		ChangeState(deadState);
 		base.OnDead();
@@ -434,7 +434,7 @@ public class PlayerControl : BaseCharacter
 		}
 		else if (_oppenent.stateID == StateID.BlockStateID && !hitData.canBreakBlock)
 		{
-			AtkReloadParam atkReloadParam = new AtkReloadParam(reload: false, block: true);
+			AtkReloadParam atkReloadParam = new AtkReloadParam(false, true);
 			currentState.ReloadState(atkReloadParam);
 			if (stateID == StateID.AtkComboStateID)
 			{
@@ -453,7 +453,7 @@ public class PlayerControl : BaseCharacter
 			audioHandle.PlaySound(hitData.hitSound);
 			if (stateID == StateID.AtkComboStateID)
 			{
-				AtkReloadParam atkReloadParam2 = new AtkReloadParam(reload: true, block: false);
+				AtkReloadParam atkReloadParam2 = new AtkReloadParam(true, false);
 				currentState.ReloadState(atkReloadParam2);
 			}
 		}

@@ -1,4 +1,3 @@
-using BELLETRA;
 using RalraLia;
 using System;
 using System.Collections.Generic;

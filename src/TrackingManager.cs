@@ -24,8 +24,8 @@ public class TrackingManager : SingletonMono<TrackingManager>
 	void Start ()
 	{
         // Each service's Init runs after both are added, in list order.
-        mIAnalytics.Add(new FacebookAnalytics());
-        mIAnalytics.Add(new FirebaseAnalytics());
+        mIAnalytics.Add(new FacebookTracker());
+        mIAnalytics.Add(new FirebaseTracker());
 
         foreach (IAnalytic analytic in mIAnalytics) {
 			analytic.Init ();

@@ -6,7 +6,7 @@ namespace RalraLia.Analytics
     /// <summary>
     /// Wraps the Facebook SDK app event logging.
     /// </summary>
-    public class FacebookTracker
+    public class FacebookTracker : IAnalytic
     {
         public void Init()
         {

@@ -2,9 +2,10 @@ namespace RalraLia.Analytics
 {
     using global::Firebase;
     using global::Firebase.Analytics;
+    using System.Collections.Generic;
     using UnityEngine;
 
-    public class FirebaseTracker
+    public class FirebaseTracker : IAnalytic
     {
         FirebaseApp firebaseApp;
         public void Init()
@@ -26,9 +27,13 @@ namespace RalraLia.Analytics
         }
 
         /// <summary>
-        /// Both methods are empty, so nothing is sent to Firebase through them.
+        /// These methods are empty, so nothing is sent to Firebase through them.
         /// </summary>
         public void TrackEvent(string eventName)
+        {
+        }
+
+        public void TrackEvent(string eventName, Dictionary<string, object> parameters)
         {
         }
 

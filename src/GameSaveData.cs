@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PlayerProgress
+public class GameSaveData
 {
    private int _codeVersion = 0;
 
@@ -233,8 +233,8 @@ public class PlayerProgress
    }
 
    /// <summary>
-   /// Resets currencies, counters and dates for a new profile and rebuilds the unlock list; boosts,
-   /// ad counters, tasks and purchases keep whatever they held.
+   /// Resets currencies, counters and dates for a new profile, starts empty task and purchase
+   /// maps and rebuilds the unlock list; boosts and ad counters keep whatever they held.
    /// </summary>
    public void InitData()
    {
@@ -247,6 +247,8 @@ public class PlayerProgress
       lastFreeCasino = DateTime.Now.AddYears(-1);
       starterPackTime = DateTime.Now;
       playedDay = 0;
+      dailyTask = new Dictionary<int, DailyTaskData>();
+      iapPurchased = new Dictionary<string, int>();
 
       //unlock characters
       unlockCharacter = new List<string>();
@@ -254,15 +256,10 @@ public class PlayerProgress
       var characters = ConfigDataManager.configFighter.records;
       for (int i = 0; i < characters.Count; i++)
       {
-         // Only Ally and Enemy fighters start unlocked; fighters of any other type are left out.
-         // Both branches add the same name.
-         if (characters[i].CharType == CharacterType.Ally)
+         // Only the fighters that cost nothing start unlocked; coming-soon fighters are left out.
+         if (characters[i].unlock_price == 0 && characters[i].price_type != CurrencyType.COMMING_SOON)
          {
-            unlockCharacter.Add(characters[i].CharName.ToString());
-         }
-         else if (characters[i].CharType == CharacterType.Enemy)
-         {
-            unlockCharacter.Add(characters[i].CharName.ToString());
+            unlockCharacter.Add(characters[i].name);
          }
       }
    }

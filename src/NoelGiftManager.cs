@@ -2,8 +2,14 @@ using System;
 using RalraLia;
 using UnityEngine;
 
-public class NoelGiftSaveHandler
+public class NoelGiftManager : Singleton<NoelGiftManager>, ISaveData
 {
+    [Serializable]
+    public class SaveData
+    {
+        public string ClaimedDay;
+    }
+
     public static string sNoelGiftFighter = "Boss04";
     
     private NoelGiftManager.SaveData m_Data;

@@ -1,0 +1,8 @@
+public enum MusicIndex
+{
+    MAIN = 0,
+    ARCADE,
+    VERUS,
+    PREPARE,
+    BATTLE
+}

@@ -1,0 +1,4 @@
+public abstract class PlayerPowerState : BasicState
+{
+    protected PlayerControl _parent;
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// Fighter sounds. BEAM, KAMEHAMEHA_BLOCK, DEAD, DEAD_STROKE, GHOST_ROLLING, NORMAL_ATTACK and
+/// Vocal_Phong_9 are used only by the draft state and skill files.
+/// </summary>
+public enum SoundIndex
+{
+    HIT_1 = 0,
+    HIT_2,
+    HIT_3,
+    JUMP,
+    TELEPORT,
+    COUNTER,
+    GROUND_SMASH,
+    KI_CHARGE_START,
+    KI_CHARGE_LOOP,
+    TRANSFORM,
+    NORMAL_SKILL,
+    FINAL_SKILL_CHARGE,
+    FINAL_SKILL_LAUNCH,
+    BEAM,
+    KAMEHAMEHA_BLOCK,
+    DEAD,
+    DEAD_STROKE,
+    GHOST_ROLLING,
+    NORMAL_ATTACK,
+    Vocal_Phong_9
+}

@@ -1,0 +1,11 @@
+public enum TaskIndex
+{
+    None = 0,
+    WantToAtk,
+    WantToStrongAtk,
+    WantToCounter,
+    WantToChargeEnergy,
+    WantToTransform,
+    WantToNormalMove,
+    WantToUltimateMove
+}

@@ -1,0 +1,4 @@
+public partial class UltimateMoveState2
+{
+    partial void AddPrefabs();
+}

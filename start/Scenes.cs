@@ -1,0 +1,53 @@
+using PathologicalGames;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// What each scene of the game holds. There are no scene files: the boot scene's root objects are made
+/// here before the first frame, and each later scene's root objects are made when it loads.
+/// </summary>
+public static class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.SceneBuilders[SceneIndex.Boot] = Boot;
+        SceneManager.SceneBuilders[SceneIndex.MainScene] = () => { };
+    }
+
+    /// <summary>The boot scene: BootGameManager and the managers the game expects to find there; all kept across scene loads.</summary>
+    static void Boot()
+    {
+        Root("BootGameManager", typeof(BootGameManager));
+
+        // The loading covers are GlobalGUI's child objects, hidden until the game shows them.
+        var global = Root("GlobalGUI", typeof(GlobalGUI)).GetComponent<GlobalGUI>();
+        global.loadBattle.gameObject.SetActive(false);
+        global.loadMainMenu.gameObject.SetActive(false);
+        global.loadUIView.gameObject.SetActive(false);
+
+        Root("ViewManager", typeof(ViewManager), typeof(SpawnPool)).GetComponent<SpawnPool>().resourceFolder = "Views";
+        Root("DialogManager", typeof(DialogManager), typeof(SpawnPool)).GetComponent<SpawnPool>().resourceFolder = "Dialogs";
+
+        foreach (var root in pending) Object.DontDestroyOnLoad(root);
+        ActivatePending();
+    }
+
+    /// <summary>A root object, made inactive so its references can be wired before Awake, as a scene would have them.</summary>
+    static GameObject Root(string name, params System.Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (var t in components) go.AddComponent(t);
+        pending.Add(go);
+        return go;
+    }
+
+    static readonly System.Collections.Generic.List<GameObject> pending = new System.Collections.Generic.List<GameObject>();
+
+    /// <summary>Activates the roots made so far (Awake and OnEnable run now, with their references set).</summary>
+    public static void ActivatePending()
+    {
+        foreach (var go in pending) if (go != null) go.SetActive(true);
+        pending.Clear();
+    }
+}
