@@ -290,6 +290,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;
+        internal int waitFrame;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -307,6 +308,8 @@ namespace UnityEngine
         /// <summary>True when what the coroutine waits on allows it to go on (endOfFrame: in the end-of-frame pass).</summary>
         internal bool Ready(bool endOfFrame)
         {
+            // What was yielded this frame is looked at from the next frame on, as in the engine.
+            if (!endOfFrame && Time.frameCount <= waitFrame) return false;
             switch (waitingOn)
             {
                 case null: return !endOfFrame;
@@ -345,6 +348,7 @@ namespace UnityEngine
                     continue;
                 }
                 waitingOn = y;
+                waitFrame = Time.frameCount;
                 if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
                 if (y is CustomYieldInstruction ci && !ci.keepWaiting) continue;
                 return;
