@@ -28,6 +28,11 @@ public static class Scenes
         Root("ViewManager", typeof(ViewManager), typeof(SpawnPool)).GetComponent<SpawnPool>().resourceFolder = "Views";
         Root("DialogManager", typeof(DialogManager), typeof(SpawnPool)).GetComponent<SpawnPool>().resourceFolder = "Dialogs";
 
+        // The menu sounds and music tracks: one entry for each index, with a blank clip.
+        var audio = Root("AudioManager", typeof(AudioManager)).GetComponent<AudioManager>();
+        audio.sounds = System.Array.ConvertAll((MenuSoundIndex[])System.Enum.GetValues(typeof(MenuSoundIndex)), i => new MenuSound { soundIndex = i, clip = new AudioClip { name = i.ToString() } });
+        audio.musics = System.Array.ConvertAll((MusicIndex[])System.Enum.GetValues(typeof(MusicIndex)), i => new Music { musicIndex = i, clip = new AudioClip { name = i.ToString() } });
+
         foreach (var root in pending) Object.DontDestroyOnLoad(root);
         ActivatePending();
     }
