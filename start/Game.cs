@@ -72,6 +72,15 @@ public static class Game
         return m.Invoke(target, values);
     }
 
+    /// <summary>Taps the n-th active button of that object name (for buttons the game wires in code); a disabled button does nothing.</summary>
+    public static void Tap(string buttonName, int n = 0)
+    {
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.name == buttonName).Skip(n).FirstOrDefault()
+            ?? throw new ArgumentException("No active button " + buttonName + (n > 0 ? " #" + n : ""));
+        if (button.interactable) button.onClick.Invoke();
+        else Debug.Log("[Start] " + buttonName + " is not interactable");
+    }
+
     static object Convert(string s, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, s, true);
@@ -115,6 +124,9 @@ public static class Game
             case "call":
                 var dot = parts[1].LastIndexOf('.');
                 Call(parts[1].Substring(0, dot), parts[1].Substring(dot + 1), parts.Skip(2).ToArray());
+                break;
+            case "tap":
+                Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 0);
                 break;
             case "wait":
                 Wait(float.Parse(parts[1], CultureInfo.InvariantCulture));
