@@ -25,8 +25,8 @@ public class DailyRewardDialog : BaseDialog
     }
     public override void Setup(DialogParams dialogParams)
     {
-        // A listener is added on every Setup and never removed, so a dialog set up more than once
-        // claims more than once per tap.
+        // The pooled dialog is set up again each time it shows, so the last listener is removed first.
+        ClaimButton.onClick.RemoveAllListeners();
         ClaimButton.onClick.AddListener(() =>
         {
             SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.CLICK);

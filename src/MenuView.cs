@@ -52,6 +52,8 @@ public class MenuView : View
 
         CheckCasinoTime();
 
+        CheckDailyLoginTime();
+
         CheckStarterPack();
 
         bool hasTaskReward = OBJ_DAILY_TASK_PANEL.CheckDailyTask();
