@@ -40,6 +40,33 @@ public partial class CasinoView : View {
     private bool _isSpinning = false;
     private int character_unlock = -1;
 
+    /// <summary>
+    /// Fills the eight wheel slots of 45 degrees; their chances add up to CHANCE_TOTAL. The last slot
+    /// is the next fighter of LuckyCasinoRewardPool that is in the fighter table and still locked, or
+    /// diamonds once none is left.
+    /// </summary>
+    private void BuildRewardTable () {
+        character_unlock = -1;
+        foreach (var name in LuckyCasinoRewardPool) {
+            var index = ConfigDataManager.configFighter.records.FindIndex (x => x.name == name);
+            if (index >= 0 && !SingletonMono<DataManager>.I.HasUnlockedCharacter (name)) {
+                character_unlock = index;
+                break;
+            }
+        }
+
+        CasinoRewards = new RewardEntry[] {
+            new RewardEntry (CasinoRewardType.ZENI, 10, 30000),
+            new RewardEntry (CasinoRewardType.DIAMOND, 1, 18000),
+            new RewardEntry (CasinoRewardType.ZENI, 20, 20000),
+            new RewardEntry (CasinoRewardType.DIAMOND, 2, 10000),
+            new RewardEntry (CasinoRewardType.ZENI, 50, 12000),
+            new RewardEntry (CasinoRewardType.DIAMOND, 5, 4000),
+            new RewardEntry (CasinoRewardType.ZENI, 150, 5000),
+            character_unlock >= 0 ? new RewardEntry (CasinoRewardType.FIGHTER, 1, 1000) : new RewardEntry (CasinoRewardType.DIAMOND, 20, 1000)
+        };
+    }
+
     void OnEnable () {
         BuildRewardTable ();
         SingletonMono<AdsManager>.I.RegisterAdsAvailableCallback (OnAdsAvailable);
