@@ -105,11 +105,11 @@ public static class Game
         var lines = new List<string>();
         var view = CurrentView();
         lines.Add("View: " + (view != null ? view.GetType().Name : "none"));
-        if (view != null) lines.AddRange(Texts(view).Select(t => "  " + t));
+        if (view != null && Texts(view).Count > 0) lines.Add("  " + string.Join(" | ", Texts(view)));
         foreach (var d in Dialogs())
         {
             lines.Add("Dialog: " + d.GetType().Name);
-            lines.AddRange(Texts(d).Select(t => "  " + t));
+            if (Texts(d).Count > 0) lines.Add("  " + string.Join(" | ", Texts(d)));
         }
         return string.Join(Environment.NewLine, lines);
     }
