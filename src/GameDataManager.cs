@@ -48,14 +48,14 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
             saveData = JsonUtility.FromJson<SaveData>(data);
         }
 
-        // Packs already recorded in DataManager's purchases are merged in. The loop stops at the
-        // first key already present, so later keys are skipped.
+        // Packs already recorded in DataManager's purchases are merged in; keys already present
+        // are skipped.
         var iaps = SingletonMono<DataManager>.I.saveData.iapPurchased;
         foreach (var iap in iaps)
         {
             if (saveData.BoughtIAPPacks.Contains(iap.Key))
             {
-                return;
+                continue;
             }
             saveData.BoughtIAPPacks.Add(iap.Key);
         }

@@ -51,6 +51,19 @@ public class NoelGiftManager : Singleton<NoelGiftManager>, ISaveData
         return true;
     }
 
+    /// <summary>
+    /// Unlocks sNoelGiftFighter (once) and stamps the claim, which starts GetRemainTime's wait.
+    /// </summary>
+    public void ClaimGift()
+    {
+        if (!SingletonMono<DataManager>.I.HasUnlockedCharacter(sNoelGiftFighter))
+        {
+            SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.COMMING_SOON, 0, sNoelGiftFighter);
+        }
+        m_Data.ClaimedDay = DateTime.Now.ToString("o");
+        SaveGameState();
+    }
+
     public void SaveGameState()
     {
         SaveGameManager.I.Save(true, true);
