@@ -98,6 +98,7 @@ namespace UnityEngine
                 else asset = Blank(path, type);
                 if (asset != null) cache[path] = asset;
             }
+            if (asset is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
             return asset != null && type.IsInstanceOfType(asset) ? asset : null;
         }
 

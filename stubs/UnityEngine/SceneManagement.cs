@@ -24,7 +24,9 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static Scene active = new Scene { buildIndex = 0, name = "Scene0" };
-        static (int index, AsyncOperation op)? pending;
+        static (int index, AsyncOperation op, int frames)? pending;
+        /// <summary>Frames an async load takes, its progress rising meanwhile, as a real load is spread over frames.</summary>
+        const int AsyncLoadFrames = 5;
 
         /// <summary>What each scene holds: build index to the code that makes its root objects (set by the start program).</summary>
         public static readonly Dictionary<int, Action> SceneBuilders = new Dictionary<int, Action>();
@@ -35,13 +37,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex)
         {
-            pending = (sceneBuildIndex, new AsyncOperation());
+            pending = (sceneBuildIndex, new AsyncOperation(), 0);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             var op = new AsyncOperation();
-            pending = (sceneBuildIndex, op);
+            pending = (sceneBuildIndex, op, AsyncLoadFrames);
             return op;
         }
 
@@ -55,7 +57,13 @@ namespace UnityEngine.SceneManagement
         internal static void ProcessPendingLoad()
         {
             if (pending == null) return;
-            var (index, op) = pending.Value;
+            var (index, op, frames) = pending.Value;
+            if (frames > 0)
+            {
+                pending = (index, op, frames - 1);
+                op.progress = 0.9f * (AsyncLoadFrames - frames + 1) / AsyncLoadFrames;
+                return;
+            }
             pending = null;
             foreach (var root in EngineLoop.RootObjects().ToList())
                 if (root.scene.buildIndex != -1) EngineLoop.DestroyNow(root);

@@ -85,7 +85,7 @@ namespace UnityEngine
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             bool isObject = type == typeof(GameObject) || type == typeof(Transform) || type == typeof(RectTransform);
             if (!isObject && (!typeof(Component).IsAssignableFrom(type) || typeof(Collider2D).IsAssignableFrom(type) || type == typeof(Camera))) return null;
-            if (depth > 3 || owner.GetComponent(type) != null) return null;
+            if (depth > 3 || !isObject && owner.GetComponent(type) != null) return null;
             var child = new GameObject(name, owner.isAsset);
             child.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject)) return child;
