@@ -43,9 +43,10 @@ public class ArcadeView : View
     {
         SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
         SingletonMono<GameManager>.I.RandomMap();
+        chooseStage = SingletonMono<GameManager>.I.map;
         if (stageName != null)
         {
-            stageName.text = ConfigDataManager.configBattleMap.records[0].name;
+            stageName.text = ConfigDataManager.configBattleMap.records[chooseStage].name;
         }
         SetChooseFighter(SingletonMono<DataManager>.I.saveData.lastHeroChoose);
         SingletonMono<GlobalGUI>.I.loadUIView.EndLoadView(null);
@@ -57,15 +58,11 @@ public class ArcadeView : View
         int count = fighters.Count;
         for (int i = 0; i < count; i++)
         {
-            // Records priced as COMMING_SOON get no list item at all.
-            if (ConfigDataManager.configFighter.records[i].price_type == CurrencyType.COMMING_SOON)
-            {
-                continue; 
-            }
             GameObject go = Instantiate(characterItem);
             go.transform.SetParent(fighterListContent);
             go.transform.localScale = Vector3.one;
-                
+            // Records priced as COMMING_SOON get a hidden item, so items stay indexed like the records.
+            go.SetActive(ConfigDataManager.configFighter.records[i].price_type != CurrencyType.COMMING_SOON);
             
             items.Add(go.GetComponent<CharacterItem>());
         }
@@ -183,8 +180,8 @@ public class ArcadeView : View
     public void OnChangeStage()
     {
         chooseStage++;
-        // The stage wraps around. With 3 maps, index 2 goes back to 0. Because chooseStage starts
-        // at 0, the first press selects map 1.
+        // The stage wraps around. With 3 maps, index 2 goes back to 0. chooseStage starts at the
+        // random map WalkedIn drew, so the first press selects the one after it.
         if (chooseStage >= ConfigDataManager.configBattleMap.records.Count)
         {
             chooseStage = 0;

@@ -61,12 +61,13 @@ public class VersusView : View
 
     void DoStart()
     {
-        // RandomMap sets the map, but the label always shows record 0's name and stageIndex is not
-        // synced. After the first OnChangeStage the label and map agree again.
+        // RandomMap sets the map; the label and stageIndex follow it, so OnChangeStage cycles on
+        // from the drawn map.
         SingletonMono<GameManager>.I.RandomMap();
+        stageIndex = SingletonMono<GameManager>.I.map;
         if (stageName != null)
         {
-            stageName.text = ConfigDataManager.configBattleMap.records[0].name;
+            stageName.text = ConfigDataManager.configBattleMap.records[stageIndex].name;
         }
 
         // P2 is chosen first so the P1 pick, made last, leaves P1's item marked and the list in P1
@@ -89,8 +90,8 @@ public class VersusView : View
     }
 
     /// <summary>
-    /// Built once per view instance (Setup checks for null). COMMING_SOON records get no item, so
-    /// later records shift to lower item positions.
+    /// Built once per view instance (Setup checks for null). COMMING_SOON records get a hidden item,
+    /// so items stay indexed like the records.
     /// </summary>
     void CreateFighters()
     {
@@ -99,12 +100,10 @@ public class VersusView : View
         int len = fighters.Count;
         for (int i = 0; i < len; i++)
         {
-            if (ConfigDataManager.configFighter.records[i].price_type == CurrencyType.COMMING_SOON)
-                continue;
-
             var fObj = Instantiate(characterItem);
             fObj.transform.SetParent(fighterListContent);
             fObj.transform.localScale = Vector3.one;
+            fObj.SetActive(ConfigDataManager.configFighter.records[i].price_type != CurrencyType.COMMING_SOON);
             characterItems.Add(fObj.GetComponent<CharacterItem>());
         }
     }
