@@ -88,13 +88,13 @@ public class InGameManager : SingletonMono<InGameManager>
         for (int i = 0; i < sizeLv; i++)
         {
             string url = string.Format("CharacterInfo/{0}", levelData[i]);
-            charInf[i] = Resources.Load(url) as CharacterInfo;
+            // A copy of the shared loaded asset, so the HP rules below do not compound from one
+            // fight to the next.
+            charInf[i] = Instantiate(Resources.Load(url) as CharacterInfo);
             // On HELL each AI level's maxHP rises 20%, truncated: 1000 becomes 1200, 999 becomes
             // 1198.
             if (SingletonMono<DataManager>.I.saveData.gameDifficult == GameDifficult.HELL)
             {
-                // Resources.Load hands back the shared loaded asset, so this may compound on each
-                // load in one session.
                 charInf[i].maxHP = (int)(charInf[i].maxHP * 1.2f);
             }
         }
@@ -117,7 +117,7 @@ public class InGameManager : SingletonMono<InGameManager>
         for (int i = 0; i < sizeLv; i++)
         {
             string url = string.Format("CharacterInfo/{0}", levelData[i]);
-            charInf[i] = Resources.Load(url) as CharacterInfo;
+            charInf[i] = Instantiate(Resources.Load(url) as CharacterInfo);
             // On EASY the player, not the AI, gets the 20% maxHP boost.
             if (SingletonMono<DataManager>.I.saveData.gameDifficult == GameDifficult.EASY)
             {

@@ -12,6 +12,7 @@ public static class Scenes
     {
         SceneManager.SceneBuilders[SceneIndex.Boot] = Boot;
         SceneManager.SceneBuilders[SceneIndex.MainScene] = () => { };
+        SceneManager.SceneBuilders[SceneIndex.Battle] = Battle;
     }
 
     /// <summary>The boot scene: BootGameManager and the managers the game expects to find there; all kept across scene loads.</summary>
@@ -29,6 +30,40 @@ public static class Scenes
         Root("DialogManager", typeof(DialogManager), typeof(SpawnPool)).GetComponent<SpawnPool>().resourceFolder = "Dialogs";
 
         foreach (var root in pending) Object.DontDestroyOnLoad(root);
+        ActivatePending();
+    }
+
+    /// <summary>
+    /// The battle scene: InGameManager (it makes the map and both fighters from Resources), InGameGUI with
+    /// the two hubs and the intro and result images, and the camera rig (CameraFxHandle moves the rig, the
+    /// Camera with CameraShake shakes inside it).
+    /// </summary>
+    static void Battle()
+    {
+        Root("InGameManager", typeof(InGameManager));
+
+        var gui = Root("InGameGUI", typeof(InGameGUI)).GetComponent<InGameGUI>();
+        // READY scales in from 0 while shown; KO scales in from 0 once shown; the others wait hidden.
+        gui.readyImg.localScale = Vector3.zero;
+        gui.koImg.localScale = Vector3.zero;
+        foreach (var hidden in new[] { gui.fightImg, gui.koImg, gui.winImg, gui.loseImg, gui.menuBtn.transform, gui.pushBtn.transform })
+            hidden.gameObject.SetActive(false);
+        // Each combo number sits in its own panel, which InGameGUI shows and hides.
+        foreach (var combo in new[] { gui.ComboTextP1, gui.ComboTextP2 })
+        {
+            var panel = new GameObject(combo.name + "_PANEL");
+            panel.transform.SetParent(gui.transform, false);
+            combo.transform.SetParent(panel.transform, false);
+            panel.SetActive(false);
+        }
+
+        var rig = Root("CameraRig", typeof(CameraFxHandle));
+        rig.transform.localPosition = new Vector3(0, 0, -30);
+        var camera = new GameObject("Main Camera");
+        camera.transform.SetParent(rig.transform, false);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraShake>();
+
         ActivatePending();
     }
 
