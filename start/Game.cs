@@ -97,10 +97,21 @@ public static class Game
         var view = CurrentView();
         lines.Add("View: " + (view != null ? view.GetType().Name : "none"));
         if (view != null) lines.AddRange(Texts(view).Select(t => "  " + t));
+        if (view != null) lines.AddRange(view.GetComponentsInChildren<Spine.Unity.SkeletonGraphic>()
+            .Where(g => g.Skeleton.Skin != null).Select(g => "  " + g.name + " skin: " + g.Skeleton.Skin));
         foreach (var d in Dialogs())
         {
             lines.Add("Dialog: " + d.GetType().Name);
             lines.AddRange(Texts(d).Select(t => "  " + t));
+        }
+        var map = UnityEngine.Object.FindObjectOfType<MapInfo>();
+        if (map != null) lines.Add("Map: " + map.name.Replace("(Clone)", ""));
+        foreach (var f in UnityEngine.Object.FindObjectsOfType<BaseCharacter>())
+        {
+            var p1 = f is PlayerControl;
+            var record = ConfigDataManager.configFighter.records[p1 ? SingletonMono<GameManager>.I.player : SingletonMono<GameManager>.I.npc];
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "Fighter {0}: {1}, {2}, HP {3} (bar {4:0%}), x {5:0}",
+                p1 ? "P1" : "P2", record.display_name, f.currentState?.GetType().Name ?? "-", f.GetCurrentHp(), f.hub.IMG_HP.fillAmount, f.transform.position.x));
         }
         return string.Join(Environment.NewLine, lines);
     }
