@@ -111,9 +111,9 @@ public class GameManager : SingletonMono<GameManager>
     {
         int indexMode = (int)gameMode;
         int indexLevel = (int)gameDifficult;
-        // The reward record index packs difficulty and mode into one key, four modes per
-        // difficulty, so difficulty 2 and mode 1 read record 9.
-        int indexMap = indexLevel * 4 + indexMode;
+        // The reward record index packs difficulty and mode into one key, six ids per difficulty
+        // as in SelectModeView, so difficulty 2 and mode 1 read record 13.
+        int indexMap = indexLevel * 6 + indexMode;
         ConfigGameModeRecord record = ConfigDataManager.configGameMode.GetRecord(indexMap);
         if (gameMode == GameMode.SURVIVAL)
         {
