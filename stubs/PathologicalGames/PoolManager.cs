@@ -1,6 +1,7 @@
 // Stand-in for PoolManager (PathologicalGames): named spawn pools that reuse despawned instances.
 // A pool asked by name for a prefab it has not got loads Resources/<resourceFolder>/<name>, and when
-// there is no such file it uses a GameObject carrying the component of that name.
+// there is no such file it uses a GameObject carrying the component of that name. A spawned or
+// despawned instance's scripts get the pool's messages, with the pool as argument (see SpawnMessages).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,7 +106,27 @@ namespace PathologicalGames
                 inst = go.transform;
             }
             pool.spawned.Add(inst);
+            Broadcast(inst, SpawnMessages);
             return inst;
+        }
+
+        /// <summary>
+        /// Sent to an instance's scripts when it is spawned: OnSpawned, and the names the game's pooled
+        /// objects take it under (ResetSpawnObject for effects, Despawn for a ki blast arming its
+        /// lifetime, Pool for a beam keeping its pool).
+        /// </summary>
+        static readonly string[] SpawnMessages = { "OnSpawned", "ResetSpawnObject", "Despawn", "Pool" };
+        /// <summary>Sent when it is despawned: OnDespawned, and Dest (a ki blast's hit effect).</summary>
+        static readonly string[] DespawnMessages = { "OnDespawned", "Dest" };
+
+        void Broadcast(Transform instance, string[] messages)
+        {
+            foreach (var mb in instance.GetComponentsInChildren<MonoBehaviour>())
+                foreach (var message in messages)
+                {
+                    var m = Messages.Find(mb.GetType(), message, 1);
+                    if (m != null && m.GetParameters()[0].ParameterType == typeof(SpawnPool)) Messages.Send(mb, message, this);
+                }
         }
 
         public bool IsSpawned(Transform instance) => prefabPools.Values.Any(p => p.spawned.Contains(instance));
@@ -114,6 +135,7 @@ namespace PathologicalGames
         {
             var pool = prefabPools.Values.FirstOrDefault(p => p.spawned.Contains(instance));
             if (pool == null) { Debug.LogWarning("[SpawnPool] " + poolName + " did not spawn " + instance.name); return; }
+            Broadcast(instance, DespawnMessages);
             pool.spawned.Remove(instance);
             pool.despawned.Add(instance);
             instance.gameObject.SetActive(false);
