@@ -193,8 +193,9 @@ public class PowerOrb : BaseSkill
           else
           {
             // Set before the finishing hit so no later frame repeats it; Update stops from the
-            // next frame.
+            // next frame, and the spent orb goes a second later, as off the map.
             isMute = true;
+            Destroy(gameObject, 1f);
             hitbox.parent.OnGetHit(Hit_Prepair_Data, results[i].point); //dame lần cuối
             var ef_3 = AIOwner.effectSpam.SpawnPrefab(Hit_Prepair_Data.hitFx); //tao effect 1
             ef_3.position = results[i].point;
