@@ -25,6 +25,7 @@ public class FightHitTests : GameTest
     void Fight(int npc, GameMode mode = GameMode.QUICK, GameDifficult difficult = GameDifficult.EASY, bool boostPower = false, bool freeze = true)
     {
         Boot();
+        UnityEngine.Random.InitState(8);
         Tap("MenuView", "OnStartGame");
         Tap("SelectModeView", "OnSelectMode", ((int)mode).ToString());
         while (Data.saveData.gameDifficult != difficult) Tap("SelectModeView", "OnDifficultChange");
@@ -45,7 +46,6 @@ public class FightHitTests : GameTest
         Game.Wait(5f);
         Game.Call("HelpView", "OnClose");
         Step(() => P2.currentState is NPCIdleState, 5f);
-        UnityEngine.Random.InitState(8);
         P2.enabled = !freeze;
     }
 
@@ -153,6 +153,7 @@ public class FightHitTests : GameTest
     public void ABlockTakesNoDamageAndACounterHitsTheAttackerBack()
     {
         Fight(0);
+        SetRates(r => r.block_counter_rate = 0);
         PlaceAi(-220f);
         P2.ChangeState(P2.blockState);
         PlayerStrikes();
@@ -320,6 +321,23 @@ public class FightHitTests : GameTest
         Assert.IsType<NPCIdleState>(P2.currentState);
         Game.Wait(0.2f);
         Assert.IsType<NPCAtkComboState>(P2.currentState);
+    }
+
+    [Fact]
+    public void FromAfarTheAiChargesItsKiAndThenTransforms()
+    {
+        Fight(0, freeze: false);
+        SetRates(r => { r.melee_rate = 0; r.charge_rate = 0; r.transorm_rate = 100; });
+        PlaceAi(P1.transform.position.x + 600f);
+        P2.KI = 20f;
+        Step(() => P2.currentState is NPCChargeEnergyState, 1f);
+        Step(() => P2.KI >= 60f, 3f);
+        Assert.IsType<NPCChargeEnergyState>(P2.currentState);
+        Assert.False(P2.isMaxPowerLevel);
+        Step(() => P2.isMaxPowerLevel, 3f);
+        // Transforming costs 50 KI and raises HP by the new level's extra maxHP.
+        Assert.InRange(P2.KI, 50f, 51f);
+        Assert.Equal(1200, P2.GetCurrentHp());
     }
 
     [Fact]
