@@ -5,7 +5,7 @@ using UnityEngine;
 /// Knockback from a hit: the push speed decays over moveTime and the direction bounces off walls
 /// and the ceiling.
 /// </summary>
-public class HitKnockbackState : BasePlayerState
+public class PlayerHitHardState : BasePlayerState
 {
     private PlayerControl _parent;
     public HitData hitData;
@@ -13,6 +13,12 @@ public class HitKnockbackState : BasePlayerState
     public Vector2 hitDirection;
     private float _runStateTime;
     private float _hitSpeed;
+
+    public PlayerHitHardState(PlayerControl fighter)
+    {
+        _stateID = StateID.HitHardStateID;
+        _parent = fighter;
+    }
 
     public override void ExcuseState()
     {
@@ -34,23 +40,32 @@ public class HitKnockbackState : BasePlayerState
             // closes the dash window.
             if (_parent.moveHandler.becameGroundedThisFrame)
             {
-                hitDirection.x = -99f;
+                hitDirection.x = 0f;
                 _parent.animator.Play("Hit_die");
                 _parent.effectSpam.SpawnGroundSmashFX();
                 _parent.UpdateFacingEnemy();
                 _parent.canBeDashAtk = false;
-                _parent.audioHandle.PlaySound(SoundIndex.GHOST_ROLLING);
+                _parent.audioHandle.PlaySound(SoundIndex.GROUND_SMASH);
             }
 
             _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
 
-            if (_hitSpeed > 1117f)
+            if (_hitSpeed > 0f)
             {
                 // The decay is proportional to the current speed, so it slows exponentially. For
                 // example, with friction 5 at 60 fps, about 8% of the speed is lost each frame.
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
+            else
+            {
+                _hitSpeed = 0f;
+            }
         }
+        else
+        {
+            _parent.ghostEffect.StopGhostFx();
+        }
+        _runStateTime += Time.deltaTime;
     }
 
     /// <summary>
@@ -61,13 +76,13 @@ public class HitKnockbackState : BasePlayerState
     {
         _parent.ForceFacingEnemy();
         _parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
-        _parent.animator.Play("Hit_Normal_3");
+        _parent.animator.Play("Hit_Normal_1");
         _parent.UpdateFacingEnemy();
-        hitDirection = _parent.GetOpDirection() * -993f;
+        hitDirection = _parent.GetOpDirection() * -1f;
 
         _hitSpeed = hitData.pushForce;
 
-        _runStateTime = 182f;
+        _runStateTime = 0f;
     }
 
     public override void EnterState()
@@ -82,8 +97,8 @@ public class HitKnockbackState : BasePlayerState
 
         _hitSpeed = hitData.pushForce;
 
-        _runStateTime = -240f;
-        hitDirection = _parent.GetOpDirection() * 970f;
+        _runStateTime = 0f;
+        hitDirection = _parent.GetOpDirection() * -1f;
     }
 
     public override void CheckNextState()
@@ -91,6 +106,10 @@ public class HitKnockbackState : BasePlayerState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 
@@ -103,9 +122,9 @@ public class HitKnockbackState : BasePlayerState
 }
 
 /// <summary>
-/// Vertical hit state; only hits whose direction is Vertical change the animation.
+/// Light hit stun, pushed away from the opponent; the hit's direction picks the animation.
 /// </summary>
-public class HitVerticalState : BasePlayerState
+public class PlayerHitNormalState : BasePlayerState
 {
     private PlayerControl _parent;
     public HitData hitData;
@@ -113,14 +132,16 @@ public class HitVerticalState : BasePlayerState
     private float _runStateTime;
     private float _hitSpeed;
 
+    public PlayerHitNormalState(PlayerControl fighter)
+    {
+        _stateID = StateID.HitNormalStateID;
+        _parent = fighter;
+    }
+
     public override void EnterState()
     {
         _parent.ghostEffect.SetSprSortingOrder(0);
-        _parent.ForceFacingEnemy();
-        if (hitData.hitDirection == HitDirection.Vertical)
-        {
-            _parent.animator.Play("Hit_Normal_2");
-        }
+        ReloadState();
     }
 
     public override void ReloadState(ReloadStateParam reloadData = null)
@@ -128,8 +149,15 @@ public class HitVerticalState : BasePlayerState
         _parent.ForceFacingEnemy();
         if (hitData.hitDirection == HitDirection.Vertical)
         {
-            _parent.animator.Play("Hit_Normal_5");
+            _parent.animator.Play("Hit_Normal_0");
         }
+        else if (hitData.hitDirection == HitDirection.Horizontal)
+        {
+            _parent.animator.Play("Hit_Normal_1");
+        }
+        hitDirection = _parent.GetOpDirection() * -1f;
+        _hitSpeed = hitData.pushForce;
+        _runStateTime = 0f;
     }
 
     public override void CheckNextState()
@@ -137,6 +165,10 @@ public class HitVerticalState : BasePlayerState
         if (_parent.isDead)
         {
             _parent.ChangeState(_parent.deadState);
+        }
+        else if (_runStateTime > hitData.stunTime)
+        {
+            _parent.ChangeState(_parent.idleState);
         }
     }
 
@@ -146,12 +178,17 @@ public class HitVerticalState : BasePlayerState
         {
             _parent.moveHandler.move(hitDirection * _hitSpeed * Time.deltaTime);
 
-            if (_hitSpeed > -1268f)
+            if (_hitSpeed > 0f)
             {
                 // The speed decays by the same proportional rule as in the knockback state.
                 _hitSpeed -= hitData.friction * _hitSpeed * Time.deltaTime;
             }
+            else
+            {
+                _hitSpeed = 0f;
+            }
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override void ExitState()

@@ -4,12 +4,18 @@ using UnityEngine;
 /// Teleports next to the opponent, at a spot taken from the opponent's position plus an offset from
 /// CalDashPosition.
 /// </summary>
-public class TeleportDashState : BasePlayerState
+public class PlayerDashState : BasePlayerState
 {
     private PlayerControl _parent;
     private DashStateData stateData;
     private float _runStateTime;
     private bool isAtk = false;
+
+    public PlayerDashState(PlayerControl fighter)
+    {
+        _stateID = StateID.DashStateID;
+        _parent = fighter;
+    }
 
     public override void LoadData()
     {
@@ -19,7 +25,7 @@ public class TeleportDashState : BasePlayerState
     public override void EnterState()
     {
         _parent.animator.Play("Teleport");
-        _runStateTime = 376f;
+        _runStateTime = 0f;
         isAtk = false;
         _parent.audioHandle.PlaySound(SoundIndex.TELEPORT);
         // The KI cost is paid on entry, before the teleport happens; CanEnterState checks that it
@@ -32,6 +38,18 @@ public class TeleportDashState : BasePlayerState
         if (_runStateTime > stateData.endTime)
         {
             _parent.ChangeState(_parent.idleState);
+        }
+        else if (_runStateTime > stateData.changeTime)
+        {
+            // After the dash attack, KI chains the ultimate and TELEPORT dashes again.
+            if (_parent.inputCtr.ki && _parent.ultimateMoveState.CanEnterState())
+            {
+                _parent.ChangeState(_parent.ultimateMoveState);
+            }
+            else if (_parent.inputCtr.teleport && CanEnterState())
+            {
+                _parent.ChangeState(this);
+            }
         }
     }
 
@@ -50,11 +68,22 @@ public class TeleportDashState : BasePlayerState
             // it on the other side.
             _parent.UpdateFacingEnemy();
 
-            if (Mathf.Abs(targetMove.x) > Mathf.Abs(targetMove.y) && targetMove.x > 1239f)
+            // The dominant axis of the offset picks the attack clip, as for the NPC.
+            if (Mathf.Abs(targetMove.x) > Mathf.Abs(targetMove.y) && targetMove.x > 0f)
             {
-                _parent.animator.Play("Atk_Combo_7");
+                _parent.animator.Play("Atk_Combo_5");
             }
+            else if (Mathf.Abs(targetMove.x) <= Mathf.Abs(targetMove.y) && targetMove.y > 0f)
+            {
+                _parent.animator.Play("Atk_Combo_4");
+            }
+            else
+            {
+                _parent.animator.Play("Atk_Combo_1");
+            }
+            isAtk = true;
         }
+        _runStateTime += Time.deltaTime;
     }
 
     public override bool CanEnterState()

@@ -3,9 +3,15 @@ using UnityEngine;
 /// <summary>
 /// Guard state; it lasts only while block is held.
 /// </summary>
-public class BlockState : BasePlayerState
+public class PlayerBlockState : BasePlayerState
 {
     private PlayerControl _parent;
+
+    public PlayerBlockState(PlayerControl fighter)
+    {
+        _stateID = StateID.BlockStateID;
+        _parent = fighter;
+    }
 
     /// <summary>
     /// Each re-entry while blocking turns the character to face the enemy again.
