@@ -16,6 +16,8 @@ public static class Game
 {
     /// <summary>Game time the program lets pass after a command at most, while the game is still busy.</summary>
     public const float SettleLimit = 10f;
+    /// <summary>Game time that passes after a touch-control command.</summary>
+    public const float InputTime = 0.1f;
 
     /// <summary>Starts the game from its boot scene, with the saved prefs in prefsFile (the working folder's by default).</summary>
     public static void Boot(string prefsFile = null)
@@ -142,17 +144,21 @@ public static class Game
             case "wait":
                 Wait(float.Parse(parts[1], CultureInfo.InvariantCulture));
                 break;
+            // The touch controls take effect at once: a few frames pass, so presses can chain as a
+            // player's would; `wait` lets the fight go on.
             case "axis":
                 CF2Input.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture));
-                break;
+                Wait(InputTime);
+                return true;
             case "press":
                 CF2Input.Tap(parts[1]);
-                break;
+                Wait(InputTime);
+                return true;
             case "hold":
                 CF2Input.SetButton(parts[1], true);
                 Wait(float.Parse(parts[2], CultureInfo.InvariantCulture));
                 CF2Input.SetButton(parts[1], false);
-                break;
+                return true;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
                 break;
