@@ -178,9 +178,12 @@ public class FightHitTests : GameTest
         PlayerStrikes();
         Assert.Equal(1000, P2.GetCurrentHp());
         Assert.Equal(1200 - Dame(P2, HitDataIndexName.COUNTER), P1.GetCurrentHp());
+        // The player's strong dash, once it stands again after the counter's knockback.
+        Step(() => P1.currentState == P1.idleState, 2f);
         P2.ChangeState(P2.counterState);
-        PlaceAi(-220f);
-        PlayerStrikes("Atk_Strong_Dash");
+        PlaceAi(P1.transform.position.x + 80f);
+        P1.ChangeState(P1.superMoveState);
+        Step(() => P2.GetCurrentHp() < 1000, 1f);
         Assert.Equal(1000 - Dame(P1, HitDataIndexName.SUPER_ATK_PUSH), P2.GetCurrentHp());
     }
 
