@@ -82,12 +82,12 @@ public class BaseCharacter : MonoBehaviour
         get => _currentHp;
         set
         {
-            // A value of zero or below calls OnDead, which sets the bar to 0 and skips the ratio
-            // update; it is not clamped and may run again on later hits.
+            // A value of zero or below calls OnDead once, which sets the bar to 0 and skips the
+            // ratio update; later hits on the fallen fighter do not end the fight again.
             _currentHp = value;
             if (_currentHp <= 0)
             {
-                OnDead();
+                if (!deadFlag) OnDead();
                 return;
             }
 
@@ -98,7 +98,7 @@ public class BaseCharacter : MonoBehaviour
     public virtual void Reborn(float hp)
     {
         // hp is a fraction of maxHp, e.g. 0.5 with maxHp 1000 gives 500. HP is set before deadFlag
-        // is cleared, so a fraction giving 0 calls OnDead, and deadFlag still ends up false.
+        // is cleared, so a fraction giving 0 does not end the fight again, and deadFlag still ends up false.
         HP = (int)(hp * maxHp);
         deadFlag = false;
     }

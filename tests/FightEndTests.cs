@@ -40,15 +40,8 @@ public class FightEndTests : GameTest
         Assert.False(P1.isDead);
     }
 
-    /// <summary>
-    /// The KO and the two camera turns, up to the result screen, and a second more: a hit already on its
-    /// way when the player falls runs OnDead once more and brings the result screen again.
-    /// </summary>
-    static void ToResult()
-    {
-        StepUntil(() => Game.CurrentView() is RewardView);
-        Game.Wait(1f);
-    }
+    /// <summary>The KO and the two camera turns, up to the result screen.</summary>
+    static void ToResult() => StepUntil(() => Game.CurrentView() is RewardView);
 
     internal static void StepUntil(System.Func<bool> done)
     {
@@ -124,8 +117,12 @@ public class FightEndTests : GameTest
         StartFight(GameMode.QUICK);
         Ko(P1);
         Assert.IsType<NPCWinState>(P2.currentState);
+        Assert.True(Gui.koImg.gameObject.activeSelf);
         Game.Wait(3.5f);
         Assert.True(Gui.loseImg.gameObject.activeSelf);
+        // A later hit on the fallen player (a beam's next hit) does not play the end again.
+        Hit(P1, 10);
+        Assert.False(Gui.koImg.gameObject.activeSelf);
         ToResult();
         Assert.Equal(new[] { "DEFEAT", "x0" }, new[] { Result.LBL_TITLE.text, Result.LBL_REWARD.text });
         Assert.True(Result.BTN_REBORN.activeSelf && Result.BTN_REBORN_DIAMOND.activeSelf && Result.BTN_MAIN_MENU.activeSelf);
@@ -136,6 +133,7 @@ public class FightEndTests : GameTest
         Assert.Equal(1, Mission(4));
         ToFight();
         Assert.IsType<EmptyView>(Game.CurrentView());
+        Assert.Same(P1.idleState, P1.currentState);
 
         Data.AddDiamond(10);
         for (int revive = 2; revive <= InGameManager.sMaxReborn; revive++)
@@ -224,6 +222,7 @@ public class FightEndTests : GameTest
         {
             var before = P2;
             Ko(P2);
+            Hit(before, 10);
             Game.Wait(5f);
             Assert.NotSame(before, P2);
             Assert.DoesNotContain(GM.npc, met.Append(GM.player));
