@@ -121,9 +121,13 @@ public static class Game
         {
             var p1 = f is PlayerControl;
             var record = ConfigDataManager.configFighter.records[p1 ? SingletonMono<GameManager>.I.player : SingletonMono<GameManager>.I.npc];
-            lines.Add(string.Format(CultureInfo.InvariantCulture, "Fighter {0}: {1}, {2}, HP {3} (bar {4:0%}), x {5:0}",
-                p1 ? "P1" : "P2", record.display_name, f.currentState?.GetType().Name ?? "-", f.GetCurrentHp(), f.hub.IMG_HP.fillAmount, f.transform.position.x));
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "Fighter {0}: {1}, {2}, HP {3} (bar {4:0%}), KI {6:0}, x {5:0}",
+                p1 ? "P1" : "P2", record.display_name, f.currentState?.GetType().Name ?? "-", f.GetCurrentHp(), f.hub.IMG_HP.fillAmount, f.transform.position.x, f.KI));
         }
+        // Projectiles in flight (ki blasts, beams, orbs) and whose they are.
+        foreach (var s in UnityEngine.Object.FindObjectsOfType<BaseSkill>())
+            lines.Add(string.Format(CultureInfo.InvariantCulture, "Skill: {0} of {1}, x {2:0}",
+                s.GetType().Name, s.GetOwner() is PlayerControl ? "P1" : "P2", s.transform.position.x));
         return string.Join(Environment.NewLine, lines);
     }
 
@@ -141,9 +145,11 @@ public static class Game
             case "tap":
                 Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 0);
                 break;
+            // Exactly that much game time: a fight is never idle, so settling after it would let
+            // up to SettleLimit more pass.
             case "wait":
                 Wait(float.Parse(parts[1], CultureInfo.InvariantCulture));
-                break;
+                return !EngineLoop.QuitRequested;
             // The touch controls take effect at once: a few frames pass, so presses can chain as a
             // player's would; `wait` lets the fight go on.
             case "axis":
