@@ -289,6 +289,15 @@ public class FightHitTests : GameTest
     }
 
     [Fact]
+    public void FromTheGroundTheAisComboReachesAPlayerAboveItWithinMeleeRange()
+    {
+        Fight(0, freeze: false);
+        SetRates(r => { r.melee_rate = 100; r.atk_combo_rate = 100; });
+        P1.transform.position = P2.transform.position + new Vector3(-20f, Row.melee_range - 5f, 0);
+        Step(() => P1.GetCurrentHp() < 1200, 3f);
+    }
+
+    [Fact]
     public void TheIdleAiChoosesByKiDistanceAndItsRates()
     {
         Fight(0);
