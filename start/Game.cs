@@ -48,7 +48,9 @@ public static class Game
         }
     }
 
-    /// <summary>Runs frames until nothing is about to happen (or SettleLimit has passed).</summary>
+    /// <summary>Runs frames until nothing is about to happen (or SettleLimit has passed). A fight under
+    /// way is never idle, so while both fighters are in play half a second passes, and then only a screen or
+    /// dialog change counts.</summary>
     public static void Settle()
     {
         float start = Time.unscaledTime;
@@ -56,8 +58,16 @@ public static class Game
         while (!EngineLoop.QuitRequested && Time.unscaledTime - start < SettleLimit && quiet < 3)
         {
             EngineLoop.Step();
-            quiet = EngineLoop.Busy(1f) ? 0 : quiet + 1;
+            bool busy = Fighting() ? Time.unscaledTime - start < 0.5f || EngineLoop.Busy(1f, b => b is ViewManager || b is DialogManager) : EngineLoop.Busy(1f);
+            quiet = busy ? 0 : quiet + 1;
         }
+    }
+
+    /// <summary>Both fighters stand in play (not in the intro, knocked out, or paused).</summary>
+    static bool Fighting()
+    {
+        var fighters = UnityEngine.Object.FindObjectsOfType<BaseCharacter>();
+        return Time.timeScale > 0f && fighters.Length >= 2 && fighters.All(f => f.currentState != null && f.stateID != StateID.NullStateID);
     }
 
     public static void Wait(float seconds) => EngineLoop.Run(seconds);

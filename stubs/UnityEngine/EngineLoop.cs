@@ -66,11 +66,12 @@ namespace UnityEngine
         }
 
         /// <summary>True while something is about to happen: a scene load, a tween, or a coroutine that waits a frame or a short time.</summary>
-        public static bool Busy(float horizon)
+        /// <summary>With only given, just the coroutines of those scripts and a scene load count.</summary>
+        public static bool Busy(float horizon, Func<MonoBehaviour, bool> only = null)
         {
             if (SceneManagement.SceneManager.LoadPending) return true;
-            if (BusyHooks != null && BusyHooks.GetInvocationList().Any(h => ((Func<bool>)h)())) return true;
-            return Behaviours().Any(b => b.coroutines.Any(c => c.IsWaitingShort(horizon) && !(c.waitingOn is CustomYieldInstruction)));
+            if (only == null && BusyHooks != null && BusyHooks.GetInvocationList().Any(h => ((Func<bool>)h)())) return true;
+            return Behaviours().Where(b => only == null || only(b)).Any(b => b.coroutines.Any(c => c.IsWaitingShort(horizon) && !(c.waitingOn is CustomYieldInstruction)));
         }
         public static event Func<bool> BusyHooks;
 
