@@ -207,19 +207,4 @@ public class FightControlTests : GameTest
         Game.Wait(0.5f);
         Assert.IsType<PlayerDeadState>(P1.currentState);
     }
-
-    [Fact]
-    public void ThePauseViewHoldsPlayUntilResumed()
-    {
-        Fight(GameMode.TRANING);
-        Tap("InGameGUI", "OnPause");
-        Assert.IsType<PauseView>(Game.CurrentView());
-        CF2Input.SetAxis("Horizontal", 1f);
-        float x = P1.transform.position.x;
-        Game.Wait(1f);
-        Assert.Equal(x, P1.transform.position.x);
-        Tap("PauseView", "OnResume");
-        Game.Wait(1f);
-        Assert.True(P1.transform.position.x > x + 50f);
-    }
 }

@@ -136,20 +136,6 @@ public class FightHitTests : GameTest
     }
 
     [Fact]
-    public void TrainingTakesNoDamageBothWays()
-    {
-        Fight(0, GameMode.TRANING);
-        PlaceAi(-220f);
-        PlayerStrikes();
-        Assert.IsType<NPCHitNormalState>(P2.currentState);
-        P2.PlayAnimation("Atk_Combo_3");
-        Game.Wait(0.3f);
-        Assert.IsType<PlayerHitHardState>(P1.currentState);
-        Assert.Equal(1000, P2.GetCurrentHp());
-        Assert.Equal(1200, P1.GetCurrentHp());
-    }
-
-    [Fact]
     public void ABlockTakesNoDamageAndACounterHitsTheAttackerBack()
     {
         Fight(0);

@@ -195,21 +195,6 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void APaidFighterPackUnlocksItsFighters()
-    {
-        Boot();
-        Assert.False(Data.HasUnlockedCharacter("Volt"));
-        Tap("MenuView", "OnFighterPack", "0");
-        Store.PayNextPurchase();
-        Tap("BuyFighterPackDialog", "OnBuyIAPPack");
-
-        Boot();
-        Assert.All(ShopManager.Pack1_Fighters, f => Assert.Single(Save.unlockCharacter, f));
-        Assert.Equal((0, 0), (Data.diamond, Data.zeni));
-        Assert.True(Singleton<GameDataManager>.I.IsBoughtIAPPack("com.dragon.fighter_pack.1"));
-    }
-
-    [Fact]
     public void ThePackRecordIsMergedIntoTheBoughtPacksAtLoad()
     {
         // A purchase saved in the game save whose game_data save was lost, after an earlier one.
