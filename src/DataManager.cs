@@ -251,7 +251,7 @@ public class DataManager : SingletonMono<DataManager>
 
     public bool IsUnlockCharacter(string name)
     {
-        return true;
+        return HasUnlockedCharacter(name);
     }
 
     public void LockAds()

@@ -72,11 +72,14 @@ public static class Game
 
     public static void Wait(float seconds) => EngineLoop.Run(seconds);
 
-    /// <summary>Calls a public method of the active component of that type, as a tap on its button would.</summary>
+    /// <summary>Calls a public method of the active component of that type, as a tap on its button would.
+    /// Only what is on screen takes a call: a view, a dialog, a component on one, or the battle's InGameGUI.</summary>
     public static object Call(string typeName, string method, params string[] args)
     {
         var target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(m => m.GetType().Name == typeName)
             ?? throw new ArgumentException("No active " + typeName);
+        if (!(target is InGameGUI) && target.GetComponentInParent<View>() == null && target.GetComponentInParent<BaseDialog>() == null)
+            throw new ArgumentException(typeName + " is not on screen: only a view, a dialog, what sits on one, or InGameGUI takes a call");
         var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
             ?? throw new ArgumentException(typeName + " has no public " + method + " taking " + args.Length + " argument(s)");
@@ -122,7 +125,8 @@ public static class Game
             .Where(g => g.Skeleton.Skin != null).Select(g => "  " + g.name + " skin: " + g.Skeleton.Skin));
         foreach (var d in Dialogs())
         {
-            lines.Add("Dialog: " + d.GetType().Name);
+            var prefab = d.name.Replace("(Clone)", "").TrimEnd("0123456789".ToCharArray());
+            lines.Add("Dialog: " + d.GetType().Name + (prefab != d.GetType().Name ? " (" + prefab + ")" : ""));
             if (Texts(d).Count > 0) lines.Add("  " + string.Join(" | ", Texts(d)));
         }
         var map = UnityEngine.Object.FindObjectOfType<MapInfo>();

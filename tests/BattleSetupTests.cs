@@ -90,15 +90,15 @@ public class BattleSetupTests : GameTest
         Tap("VersusView", "OnP1ChooseDone");
         Assert.False(items[3].BTN_CHOOSE.interactable);
         Assert.NotEqual(3, GM.npc);
-        Pick(items[5]);
+        Pick(items[1]);
         Assert.Equal(Fighter(3).skin_name, view.P1Image.Skeleton.Skin);
-        Assert.Equal(Fighter(5).skin_name, view.P2Image.Skeleton.Skin);
+        Assert.Equal(Fighter(1).skin_name, view.P2Image.Skeleton.Skin);
         Tap("VersusView", "OnP2ChooseDone");
         Tap("BoosterDialog", "OnNext");
 
         RunToFight(helpShown: true);
-        Assert.Equal(new[] { 3, 5 }, new[] { GM.player, GM.npc });
-        Assert.Equal(Fighter(5).image, P2.hub.IMG_AVATAR.sprite.name);
+        Assert.Equal(new[] { 3, 1 }, new[] { GM.player, GM.npc });
+        Assert.Equal(Fighter(1).image, P2.hub.IMG_AVATAR.sprite.name);
         AssertFullHp(P1, 1200);
         AssertFullHp(P2, 1000);
     }
@@ -214,11 +214,65 @@ public class BattleSetupTests : GameTest
         }
     }
 
+    static string Message() => Game.Texts(Game.Dialogs().Last()).First();
+
+    [Fact]
+    public void ALockedFighterAsksToUnlockAndStaysLockedWhenItsPackIsNotPaid()
+    {
+        Boot();
+        SelectMode(GameMode.QUICK);
+        Tap("SelectModeView", "OnGo");
+        var view = (ArcadeView)Game.CurrentView();
+        Pick(Items(view.fighterListContent)[14]);
+        Assert.Equal(Fighter(0).skin_name, view.charImage.Skeleton.Skin);
+        Assert.Equal("LBL_MESSAGE: This warrior hasn't unlocked!!", Message());
+        Tap("MessageWithOptionDialog", "OnOption");
+        Assert.Equal(15, Assert.IsType<BuyFighterPackDialog>(Game.Dialogs().Single()).PackIndex);
+        Tap("BuyFighterPackDialog", "OnBuyIAPPack");
+        Assert.Equal("LBL_MESSAGE: Purchase failed! Please try again later!", Message());
+        Assert.False(Data.HasUnlockedCharacter(Fighter(14).name));
+        Assert.Throws<System.ArgumentException>(() => Game.Call("DataManager", "UnlockNewCharacter", "DIAMOND", "0", Fighter(14).name));
+        Tap("MessageDialog", "OnOK");
+
+        // In Versus, a fighter in no pack sends the player to the shop.
+        Tap("ArcadeView", "OnBack");
+        Tap("SelectModeView", "OnSelectMode", "1");
+        Tap("SelectModeView", "OnGo");
+        Pick(Items(((VersusView)Game.CurrentView()).fighterListContent)[12]);
+        Tap("MessageWithOptionDialog", "OnOption");
+        Assert.IsType<IAPShopView>(Game.CurrentView());
+    }
+
+    [Fact]
+    public void TheThirdRewardedAdUnlocksTheFighterPricedInThreeAds()
+    {
+        Boot();
+        UnityEngine.Random.InitState(7);
+        Tap("MenuView", "OnCasino");
+        Tap("CasinoView", "AdsSpin");
+        Tap("MessageWithOptionDialog", "OnOption");
+        Tap("MessageWithOptionDialog", "OnOption");
+        Tap("MessageDialog", "OnOK");
+        Assert.False(Data.HasUnlockedCharacter("Dusk"));
+        Tap("CasinoView", "AdsSpin");
+        Tap("MessageWithOptionDialog", "OnOption");
+        Assert.Equal("LBL_MESSAGE: You have unlocked a new warrior through view Ads!!", Game.Texts(Game.Dialogs()[0]).Single());
+        Assert.False(Data.HasUnlockedCharacter("Sable"));
+
+        Tap("CasinoView", "OnBack");
+        SelectMode(GameMode.QUICK);
+        Tap("SelectModeView", "OnGo");
+        var view = (ArcadeView)Game.CurrentView();
+        Pick(Items(view.fighterListContent)[7]);
+        Assert.Equal(Fighter(7).skin_name, view.charImage.Skeleton.Skin);
+    }
+
     [Fact]
     public void AComingSoonFighterHasNoItemAndEveryItemPicksItsOwnFighter()
     {
         Boot();
         Fighter(2).price_type = CurrencyType.COMMING_SOON;
+        foreach (var f in ConfigDataManager.configFighter.records) Data.saveData.UnlockNewCharacter(f.name);
         SelectMode(GameMode.QUICK);
         Tap("SelectModeView", "OnGo");
         var content = ((ArcadeView)Game.CurrentView()).fighterListContent;

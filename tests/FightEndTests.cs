@@ -284,8 +284,8 @@ public class FightEndTests : GameTest
     public void VersusFightsThePickedOpponentAtAnAiLevelOfTheDifficulty()
     {
         Boot();
-        StartFight(GameMode.VERSUS, GameDifficult.HARD, opponent: 5);
-        Assert.Equal(5, GM.npc);
+        StartFight(GameMode.VERSUS, GameDifficult.HARD, opponent: 1);
+        Assert.Equal(1, GM.npc);
         var levels = ConfigDataManager.configAI.GetAiLevel((int)GameDifficult.HARD).Select(r => r.id);
         Assert.Contains(GM.GetEnemyAILevel(), levels);
         Ko(P2);
@@ -294,6 +294,6 @@ public class FightEndTests : GameTest
         Assert.Equal(1, Mission(1));
         Tap("RewardView", "OnReplay");
         ToFight();
-        Assert.Equal(5, GM.npc);
+        Assert.Equal(1, GM.npc);
     }
 }

@@ -115,17 +115,19 @@ public class TournamentTests : GameTest
     }
 
     [Fact]
-    public void TheChampionIsPaidCoinsOnEasyAndThePrizeFighterOnHell()
+    public void TheChampionIsPaidCoinsOnEasyThePrizeFighterOnHellThenDiamonds()
     {
         Boot();
-        foreach (var difficult in new[] { GameDifficult.EASY, GameDifficult.HELL })
+        foreach (var difficult in new[] { GameDifficult.EASY, GameDifficult.HELL, GameDifficult.HELL })
         {
+            var prizeFirst = !Data.HasUnlockedCharacter(TournamentMainView.sFighterRewardName);
             OpenTournament(difficult);
             for (int round = 0; round < 4; round++) TM.PlayerEndGame(true);
             TapButton("SurrenderButton");
             Tap("SelectModeView", "OnGo");
             Assert.Equal(Display(TM.GetPlayerFighterName()), Bracket.FighterFinal.LBL_NAME.text);
             Assert.Equal("CLAIM REWARD", Bracket.FightButton.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            var (diamonds, reward) = (Data.diamond, TM.GetDiamondReward(difficult));
             TapButton("FightButton");
             var won = ((MessageDialog)Game.Dialogs().Single()).LBL_MESSAGE.text;
             Tap("MessageDialog", "OnOK");
@@ -133,8 +135,10 @@ public class TournamentTests : GameTest
             Assert.False(TM.IsOnTournament());
             if (difficult == GameDifficult.EASY)
                 Assert.Equal(("You have win 25 Coin!!", 25), (won, Data.zeni));
+            else if (prizeFirst)
+                Assert.Equal(("You have win Great Fighter SSJ4!!", true), (won, Data.HasUnlockedCharacter(TournamentMainView.sFighterRewardName)));
             else
-                Assert.True(Data.IsUnlockCharacter(TournamentMainView.sFighterRewardName));
+                Assert.Equal(("You have win " + reward + " Diamond!!", diamonds + reward), (won, Data.diamond));
         }
     }
 
