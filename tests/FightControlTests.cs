@@ -15,21 +15,7 @@ public class FightControlTests : GameTest
     {
         UnityEngine.Random.InitState(seed);
         Boot();
-        Tap("MenuView", "OnStartGame");
-        Tap("SelectModeView", "OnSelectMode", ((int)mode).ToString());
-        Tap("SelectModeView", "OnGo");
-        if (mode == GameMode.TRANING)
-        {
-            Tap("VersusView", "OnP1ChooseDone");
-            Tap("VersusView", "OnP2ChooseDone");
-        }
-        else
-        {
-            Tap("ArcadeView", "OnFight");
-            Tap("BoosterDialog", "StartMatchWithBoosters");
-        }
-        Game.Wait(5f);
-        Tap("HelpView", "OnClose");
+        FightEndTests.StartFight(mode);
         Until(() => P1.currentState is PlayerIdleState, 5f);
     }
 

@@ -95,7 +95,7 @@ public class ShopTests : GameTest
     public void EachPackDialogSellsItsOwnPack()
     {
         Boot();
-        string[] fighterPacks = { "1", "2", "3", "4", "50", "all" };
+        string[] fighterPacks = { "1", "2", "3", "4", "50", "all", "noel" };
         for (int i = 0; i < fighterPacks.Length; i++)
         {
             Tap("MenuView", "OnFighterPack", i.ToString());
@@ -108,8 +108,7 @@ public class ShopTests : GameTest
             ShopManager.Pack5_Fighters, ShopManager.PackNoel_Fighters }.SelectMany(p => p), n => Assert.Contains(n, names));
 
         Tap("MenuView", "OnFighterPack", "6");
-        Assert.IsType<NoelPackDialog>(Top);
-        Tap("NoelPackDialog", "OnBuyIAPPack");
+        Tap("BuyFighterPackDialog", "OnBuyIAPPack");
         Assert.Equal("LBL_MESSAGE: Purchase failed! Please try again later!", Message);
         Tap("MessageDialog", "OnOK");
         Tap("MenuView", "OnNewFighterPack", "1");
