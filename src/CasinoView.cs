@@ -78,7 +78,7 @@ public partial class CasinoView : View {
             FreeCooldownText.gameObject.SetActive (false);
             ZeniText.gameObject.SetActive (false);
         } else {
-            StartCoroutine (CasinoCountdown ());
+            StartCoroutine (nameof (CasinoCountdown));
         }
 
     }
@@ -164,9 +164,11 @@ public partial class CasinoView : View {
             Spin (SpinType.FreeSpin);
             UpdateView ();
             // The timestamp is set before CasinoCountdown starts, so the countdown begins from a
-            // full 15 minutes.
+            // full 15 minutes. A countdown still running from the last cooldown is stopped first,
+            // or its last, negative value would show the free state over the new cooldown.
             SingletonMono<DataManager>.I.saveData.lastFreeCasino = DateTimeHelper.GetTimeNow ();
-            StartCoroutine (CasinoCountdown ());
+            StopCoroutine (nameof (CasinoCountdown));
+            StartCoroutine (nameof (CasinoCountdown));
             SingletonMono<DataManager>.I.SaveGameData ();
         } else {
             // With fewer than 30 zeni nothing happens, and no dialog is shown.

@@ -79,6 +79,23 @@ public class CasinoTests : GameTest
     }
 
     [Fact]
+    public void FreeSpinTakenInTheCountdownsLastSecondStartsAFreshCooldown()
+    {
+        Boot();
+        Data.saveData.lastFreeCasino = DateTime.Now;
+        Tap("MenuView", "OnCasino");
+        var casino = Casino;
+
+        // The quarter hour runs out; within a second the countdown reads zero, and then the player taps.
+        Data.saveData.lastFreeCasino = DateTime.Now.AddMinutes(-15);
+        Game.Wait(1f);
+        Assert.Equal("Free on 00:00:00", casino.FreeCooldownText.text);
+        Tap("CasinoView", "FreeSpin");
+        Assert.True(casino.FreeCooldownText.gameObject.activeSelf);
+        Assert.False(casino.FreeText.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TableWeighsEightSlotsAndOffersTheNextLockedFighterOfThePool()
     {
         Boot();
