@@ -328,8 +328,7 @@ public class MenuView : View
         }
         else
         {
-            // Started by name like the daily login countdown. Each Setup that reaches here starts
-            // another instance.
+            // Started by name like the daily login countdown, so WalkedOut can stop it.
             StartCoroutine(nameof(CasinoCountdown));
         }
     }
@@ -466,6 +465,7 @@ public class MenuView : View
         SingletonMono<AudioManager>.I.StopMusic();
 
         StopCoroutine(nameof(DailyLoginCountdown));
+        StopCoroutine(nameof(CasinoCountdown));
     }
 
     private void Update()
