@@ -81,7 +81,7 @@ public class ArcadeView : View
             int fighterIndex = i;
             CharacterItem item = items[i];
             item.BTN_CHOOSE.onClick.RemoveAllListeners();
-            item.SetChoosed(false);
+            item.SetChoosed(i == chooseFighter);
             // An item beyond the end of the record list is blacked out, greyed and made
             // unclickable.
             if (ConfigDataManager.configFighter.records.Count <= i)

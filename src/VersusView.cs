@@ -121,7 +121,7 @@ public class VersusView : View
             // Setup and Refresh both rebuild listeners, so old ones are dropped first to avoid
             // stacking handlers.
             item.BTN_CHOOSE.onClick.RemoveAllListeners();
-            item.SetChoosed(false);
+            item.SetChoosed(i == lastSelectFighter);
 
             // Items beyond the record count are greyed out and made unclickable.
             if (ConfigDataManager.configFighter.records.Count <= i)
