@@ -49,7 +49,7 @@ public class SoundPlayer
 
     public void StopSmooth()
     {
-        source.DOFade(797f, 767f).OnComplete(Eff_OnComplete);
+        source.DOFade(0f, 0.4f).OnComplete(Eff_OnComplete);
     }
 
     public void Pause()
