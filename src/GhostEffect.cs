@@ -59,6 +59,7 @@ public class GhostEffect : MonoBehaviour
 		// fighter moves on.
 		Transform transform = _spawnPool.Spawn(ghostPrefabs, _transform.position, _transform.rotation);
 		SpriteRenderer component = transform.GetComponent<SpriteRenderer>();
+		_ghostList.Add(component);
 		StartCoroutine(DelayDispawn(component));
 	}
 

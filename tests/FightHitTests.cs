@@ -121,6 +121,18 @@ public class FightHitTests : GameTest
     }
 
     [Fact]
+    public void AComboStepTrailsGhostsThatFadeFromTheNewest()
+    {
+        Fight(0);
+        PlaceAi(600f);
+        P1.ChangeState(P1.atkComboState[0]);
+        Game.Wait(0.2f);
+        var ghosts = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name.StartsWith("Effect")).Select(r => r.color.a).ToList();
+        Assert.True(ghosts.Count > 1);
+        Assert.All(ghosts, a => Assert.True(a < P1.currentPowerData.ghostColor.a));
+    }
+
+    [Fact]
     public void HellAddsAFifthToHitsOnThePlayerAndAPowerBoosterAThirdToHitsOnTheAi()
     {
         Fight(0, difficult: GameDifficult.HELL, boostPower: true);
