@@ -123,7 +123,7 @@ public class BattleSetupTests : GameTest
     public void EasyRaisesThePlayersHpAndHellTheOpponentsOncePerBattle()
     {
         Boot();
-        var battles = new[] { GameDifficult.EASY, GameDifficult.EASY, GameDifficult.HELL };
+        var battles = new[] { GameDifficult.EASY, GameDifficult.EASY, GameDifficult.HELL, GameDifficult.HELL };
         for (int battle = 0; battle < battles.Length; battle++)
         {
             var difficult = battles[battle];
@@ -132,7 +132,7 @@ public class BattleSetupTests : GameTest
             Tap("SelectModeView", "OnGo");
             Tap("VersusView", "OnP1ChooseDone");
             Tap("VersusView", "OnP2ChooseDone");
-            // The help is shown on the first battle only; the EASY bonus does not grow from battle to battle.
+            // The help is shown on the first battle only; neither bonus grows from battle to battle.
             RunToFight(helpShown: battle == 0);
             AssertFullHp(P1, difficult == GameDifficult.EASY ? 1200 : 1000);
             AssertFullHp(P2, difficult == GameDifficult.HELL ? 1200 : 1000);
