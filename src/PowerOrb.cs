@@ -147,8 +147,8 @@ public class PowerOrb : BaseSkill
   //hàm move logic viên năng lượng
   void move()
   {
-    // Only moveSpeed drives movement; the pushed speed fields are not read here.
-    Vector3 ResizeTransfrom = transform.right * moveSpeed * Time.deltaTime;
+    // The owner's pushed speed, starting at moveSpeed, less the opponent's push.
+    Vector3 ResizeTransfrom = transform.right * (m_speed_change_owner_skill - m_speed_cut_oppenent) * Time.deltaTime;
     transform.position += ResizeTransfrom;
   }
   //check hit boxcast xung quanh theo kích thước của mình
@@ -201,6 +201,7 @@ public class PowerOrb : BaseSkill
             ef_3.position = results[i].point;
             SuperSkillReloadParam reloadParamRetreat = new SuperSkillReloadParam(true, false, false);
             AIOwner.currentState.ReloadState(reloadParamRetreat); //finish skill
+            break;
           }
         }
       }
