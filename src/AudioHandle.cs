@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Creates one child-less AudioSource object per SoundData entry and looks sounds up by SoundIndex
+/// Creates one child AudioSource object per SoundData entry and looks sounds up by SoundIndex
 /// with a linear scan.
 /// </summary>
 public class AudioHandle : MonoBehaviour
@@ -23,9 +23,9 @@ public class AudioHandle : MonoBehaviour
         for (int i = 0; i < length; i++)
         {
             soundList[i] = new Sound(_soundList[i]);
-            // New objects are not parented to this transform, so they outlive it unless destroyed
-            // elsewhere.
+            // New objects are parented to this transform, so they go with it when it is destroyed.
             GameObject go = new GameObject(name + "_sound_" + i);
+            go.transform.SetParent(transform);
             AudioSource audio = go.AddComponent<AudioSource>();
             soundList[i].SetSource(audio);
         }

@@ -150,8 +150,9 @@ public class InGameGUI : SingletonMono<InGameGUI>
     IEnumerator ReadyFX()
     {
         SingletonMono<AudioManager>.I.PlaySound(MenuSoundIndex.READY);
-        // ReadyFX never resets scale or activates readyImg, so it relies on the image being active
-        // at scale 0 beforehand.
+        // ReadyFX never resets scale, so it relies on the image being at scale 0 beforehand, as
+        // the tween back to 0 below leaves it for the next intro.
+        readyImg.gameObject.SetActive(true);
         readyImg.DOScale(1, 0.2f);
         yield return new WaitForSeconds(1);
         readyImg.DOScale(0, 0.2f);

@@ -290,6 +290,7 @@ public class Kameha : BaseSkill
         uvFactor.x = midPointScale.x;
         midBeam.material.mainTextureScale = uvFactor;
         uvOriginal.x = Time.time * 1 * -5;
+        midBeam.material.mainTextureOffset = uvOriginal;
         // Opposing push must be resent every frame, otherwise it stops acting.
         totalSlowForce = 0;
         // Once pushed back shorter than both caps, the beam has lost the clash and the owner state
