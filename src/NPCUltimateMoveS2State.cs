@@ -117,7 +117,8 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
 
     public override void CheckNextState()
     {
-        if (_runStateTime > stateData.endTime)
+        // The last shot is due at endTime itself, so the state waits for it before leaving.
+        if (_runStateTime > stateData.endTime && mNumSpawnedProjectile >= stateData.numProjectile)
         {
             _parent.ChangeState(_parent.idleState);
         }

@@ -121,6 +121,23 @@ public class FightHitTests : GameTest
     }
 
     [Fact]
+    public void AnAiFelledInTheAirLeftOfThePlayerIsKnockedFurtherLeft()
+    {
+        Fight(0, freeze: false);
+        SetRates(r => r.melee_rate = 0);
+        // The idle AI turns to face the player on its right.
+        P2.transform.position = P1.transform.position + new Vector3(-60f, 40f, 0);
+        Game.Wait(0.1f);
+        Assert.True(P2.isFacingRight);
+        P2.HP = 10;
+        PlayerStrikes();
+        Assert.IsType<NPCDeadState>(P2.currentState);
+        float x = P2.transform.position.x;
+        Game.Wait(0.2f);
+        Assert.True(P2.transform.position.x < x - 50f);
+    }
+
+    [Fact]
     public void HellAddsAFifthToHitsOnThePlayerAndAPowerBoosterAThirdToHitsOnTheAi()
     {
         Fight(0, difficult: GameDifficult.HELL, boostPower: true);
@@ -260,6 +277,26 @@ public class FightHitTests : GameTest
         Assert.False(P2.currentState is NPCUltimateMoveS1State);
         Game.Wait(1.1f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<PowerOrb>());
+    }
+
+    [Fact]
+    public void ABarrageFiresAllItsShotsBeforeItEnds()
+    {
+        Fight(2, freeze: false);
+        AI.currentTask = TaskIndex.WantToUltimateMove;
+        P2.KI = 100f;
+        EngineLoop.Step();
+        Assert.IsType<NPCUltimateMoveS2State>(P2.currentState);
+        int shots = 0;
+        var flying = new KiBlast[0];
+        for (int i = 0; i < 150 && P2.currentState is NPCUltimateMoveS2State; i++)
+        {
+            EngineLoop.Step();
+            var now = UnityEngine.Object.FindObjectsOfType<KiBlast>();
+            shots += now.Except(flying).Count();
+            flying = now;
+        }
+        Assert.Equal(P2.currentPowerData.ultimateMoveS2Data.numProjectile, shots);
     }
 
     [Fact]
