@@ -367,6 +367,10 @@ public class AIControl : MonoBehaviour
 			{
 				EnterState(_npcControl.counterState);
 			}
+			else if (currentTask == TaskIndex.WantToStrongAtk)
+			{
+				EnterState(_npcControl.superMoveState);
+			}
 			else
 			{
 				EndCurrentTask();

@@ -36,6 +36,7 @@ public class NPCHitHardState : BasicState
 
 	public override void ReloadState(ReloadStateParam reloadData = null)
 	{
+		_parent.canBeDashAtk = true;
 		_parent.ForceFacingEnemy();
 		_parent.ghostEffect.RunGhostFx(_parent.currentPowerData.ghostColor);
 		_parent.animator.Play("Hit_Normal_1");
