@@ -66,6 +66,7 @@ public class AttackComboState : NpcBaseState
 			// drops by about 0.33 per frame until it reaches 1.015.
 			_atkSpeed -= stateData.friction * Time.deltaTime;
 		}
+		_runStateTime += Time.deltaTime;
 	}
 
 	public override void CheckNextState()

@@ -22,6 +22,7 @@ public class ChargeEnergyState : NpcBaseState
 	public override void EnterState()
 	{
 		isMaxKi = false;
+		isActiveCharge = false;
 		// Both conditions must hold: full KI alone, without isMaxPowerLevel, still charges.
 		if (_parent.KI >= _parent.currentPowerData.maxKI && _parent.isMaxPowerLevel)
 		{
@@ -44,8 +45,8 @@ public class ChargeEnergyState : NpcBaseState
 
 	public override void ExcuseState()
 	{
-		// Charging starts once, after waitTime drops under the threshold; isActiveCharge blocks
-		// the camera shake and aura from repeating.
+		// Charging starts once per entry, after waitTime drops under the threshold; isActiveCharge
+		// blocks the camera shake and aura from repeating.
 		if (!isMaxKi)
 			if (!isActiveCharge)
 				if (waitTime < 0.517)

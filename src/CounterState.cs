@@ -84,16 +84,14 @@ public class CounterState : NpcBaseState
 		if (counterActive)
 		{
 			var prefabLength = stateData.projectile.Length;
-			// Each list is walked in order, one entry at a time. The index stops at the last
-			// entry, so that entry keeps spawning every frame once its time has passed.
+			// Each list is walked in order, one entry at a time, and each entry spawns once.
 			for (int i = 0; i < prefabLength; i++)
 			{
 				if (spawnProjectileIndex == i)
 				{
 					if (_runStateTime > stateData.projectile[i].timeCreate)
 					{
-						if (i < prefabLength - 1)
-							spawnProjectileIndex++;
+						spawnProjectileIndex++;
 						SpawnProjectile(i);
 					}
 				}
@@ -105,13 +103,13 @@ public class CounterState : NpcBaseState
 				{
 					if (_runStateTime > stateData.particleFx[i].timeCreate)
 					{
-						if (i < prefabLength - 1)
-							spawnFXIndex++;
+						spawnFXIndex++;
 						SpawnFX(i);
 					}
 				}
 			}
 		}
+		_runStateTime += Time.deltaTime;
 	}
 
 	public override void LoadData()

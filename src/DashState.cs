@@ -24,7 +24,7 @@ public class DashState : NpcBaseState
 
 	public override void ExcuseState()
 	{
-		// isAtk is never set to true in this class, so this check always passes here.
+		// The teleport happens once per dash, after waitTime.
 		if (!isAtk)
 		{
 			if (_runStateTime > stateData.waitTime)
@@ -41,8 +41,10 @@ public class DashState : NpcBaseState
 				{
 					_parent.animator.Play("Atk_Combo_8");
 				}
+				isAtk = true;
 			}
 		}
+		_runStateTime += Time.deltaTime;
 
 	}
 

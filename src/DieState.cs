@@ -10,8 +10,8 @@ public class DieState : NpcBaseState
 	#region Properties
 
 	private NpcControl _parent;
-	private float gravity;
-	private float friction;
+	private float gravity = 900f;
+	private float friction = 300f;
 
 	private Vector2 _velocity = Vector2.zero;
 	#endregion
@@ -37,10 +37,11 @@ public class DieState : NpcBaseState
 		{
 			_velocity.y -= gravity * Time.deltaTime;
 		}
-		if (_velocity.x > 1.075)
+		if (_velocity.x != 0)
 		{
-			_velocity.x -= friction * Time.deltaTime;
+			_velocity.x = Mathf.MoveTowards(_velocity.x, 0f, friction * Time.deltaTime);
 		}
+		_parent.moveHandler.move(_velocity * Time.deltaTime);
 	}
 
 	#endregion

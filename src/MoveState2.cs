@@ -11,7 +11,7 @@ public class MoveState2 : NpcBaseState
 	private NpcControl _parent;
 
 	private Vector2 _velocity = Vector2.zero;
-	private float smoothedMovementFactor;
+	private float smoothedMovementFactor = 10f;
 	private Vector2 moveSpeed;
 
 	private float timeSpamFX;
@@ -37,6 +37,7 @@ public class MoveState2 : NpcBaseState
 		{
 			_velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y + 0.49f), Time.deltaTime * smoothedMovementFactor);
 		}
+		_parent.moveHandler.move(_velocity * Time.deltaTime);
 	}
 
 	public override void EnterState()

@@ -29,6 +29,8 @@ public class NormalMoveState : NpcBaseState
 		_parent.audioHandle.PlaySound(SoundIndex.BEAM);
 		if (isLeftHand)
 			_parent.animator.Play("Normal_Skill_5");
+		_runStateTime = 0;
+		isSpawnParticle = isSpawnProjectile = false;
 	}
 
 	private void SpawnParticleFX()
@@ -55,6 +57,8 @@ public class NormalMoveState : NpcBaseState
 		_parent.audioHandle.PlaySound(SoundIndex.KAMEHAMEHA_BLOCK);
 		if (isLeftHand)
 			_parent.animator.Play("Normal_Skill_4");
+		_runStateTime = 0;
+		isSpawnParticle = isSpawnProjectile = false;
 	}
 
 	public void PlaySkillOne()
@@ -65,6 +69,8 @@ public class NormalMoveState : NpcBaseState
 		_parent.audioHandle.PlaySound(SoundIndex.BEAM);
 		if (isLeftHand)
 			_parent.animator.Play("Normal_Skill_1");
+		_runStateTime = 0;
+		isSpawnParticle = isSpawnProjectile = false;
 	}
 
 	public override void CheckNextState()
@@ -92,10 +98,9 @@ public class NormalMoveState : NpcBaseState
 
 	public override void ExcuseState()
 	{
-		// This state's clock counts up from its current value, and entry never resets it.
+		// Entry and each repeat restart this clock and clear the spawn flags.
 		_runStateTime += Time.deltaTime;
-		// Each spawn is gated by its own flag, so it happens once; nothing in this class clears
-		// the flags.
+		// Each spawn is gated by its own flag, so it happens once per shot.
 		if (_runStateTime > stateData.particleFx.timeCreate && !isSpawnParticle)
 		{
 			SpawnParticleFX();
