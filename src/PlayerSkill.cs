@@ -269,6 +269,13 @@ public class PlayerUltimateMoveS1State : PlayerUltimateMoveState
 			mIsStartSkill = true;
 			superSkill.StartSkill(_parent);
 		}
+
+		// Each tap during a clash adds pushSpeed to the projectile's push.
+		if (hitUltimateMove && _parent.inputCtr.screenTab)
+		{
+			superSkill.OwnerPushSpeed(stateData.pushSpeed);
+			SingletonMono<TrackingManager>.I.TrackEvent("PUSH_BTN");
+		}
 		_runStateTime += Time.deltaTime;
 	}
 
@@ -334,6 +341,8 @@ public class PlayerUltimateMoveS1State : PlayerUltimateMoveState
 
 	public override void ExitState()
 	{
+		// Leaving during the charge window would otherwise leave the fighter open to dash attacks.
+		_parent.canBeDashAtk = false;
         // Leaving early, for example when interrupted, still releases the held projectile so it is
         // not left pooled and idle.
         if (!mIsStartSkill && superSkill != null)
@@ -376,6 +385,8 @@ public class PlayerUltimateMoveS2State : PlayerUltimateMoveState
 
 	public override void ExitState()
 	{
+		// Leaving during the charge window would otherwise leave the fighter open to dash attacks.
+		_parent.canBeDashAtk = false;
 		_parent.effectSpam.ShowAura(false, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
         MoreMountains.NiceVibrations.MMVibrationManager.AndroidCancelVibrations();
 	}
@@ -392,8 +403,8 @@ public class PlayerUltimateMoveS2State : PlayerUltimateMoveState
 		_runStateTime = 0f;
         mNumSpawnedProjectile = 0;
 		// Interval between shots: timeCreate 0.5, endTime 2.5 and 5 shots give 0.5 s. A single
-		// shot divides by zero, giving infinity, so only the first shot fires.
-		mDeltaTime = (stateData.endTime - stateData.projectile.timeCreate) / (stateData.numProjectile - 1);
+		// shot fires at timeCreate.
+		mDeltaTime = (stateData.endTime - stateData.projectile.timeCreate) / Mathf.Max(1, stateData.numProjectile - 1);
         if (SingletonMono<DataManager>.I.isVibrateOn)
             MoreMountains.NiceVibrations.MMVibrationManager.AndroidVibrate(10000, 1);
 		if (stateData.isShowAura)
@@ -565,6 +576,8 @@ public class PlayerUltimateMoveS3State : PlayerUltimateMoveState
 
 	public override void ExitState()
 	{
+		// Leaving during the charge window would otherwise leave the fighter open to dash attacks.
+		_parent.canBeDashAtk = false;
 		_parent.effectSpam.ShowAura(false, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
 		MoreMountains.NiceVibrations.MMVibrationManager.AndroidCancelVibrations();
 	}

@@ -10,11 +10,12 @@ public class FightControlTests : GameTest
     static NpcControl P2 => UnityEngine.Object.FindObjectOfType<NpcControl>();
     static float Gap => P2.transform.position.x - P1.transform.position.x;
 
-    /// <summary>From the menu into a fight of that mode (TRAINING keeps the AI idle), up to "FIGHT".</summary>
-    void Fight(GameMode mode, int seed = 8)
+    /// <summary>From the menu into a fight of that mode (TRAINING keeps the AI idle) with the fighter of that record, up to "FIGHT".</summary>
+    void Fight(GameMode mode, int seed = 8, int fighter = 0)
     {
         UnityEngine.Random.InitState(seed);
         Boot();
+        Data.saveData.lastHeroChoose = fighter;
         FightEndTests.StartFight(mode);
         Until(() => P1.currentState is PlayerIdleState, 5f);
     }
@@ -117,6 +118,33 @@ public class FightControlTests : GameTest
         Press("KI");
         Assert.Same(P1.ultimateMoveState, P1.currentState);
         Assert.True(P1.KI < 1f);
+    }
+
+    /// <summary>Gale, Stone and Tide (records 1 to 3) have the S1, S2 and S3 ultimates.</summary>
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void AHitDuringTheUltimatesChargeClosesTheDashWindow(int fighter)
+    {
+        Fight(GameMode.TRANING, fighter: fighter);
+        P1.KI = 100f;
+        Press("KI");
+        Assert.Same(P1.ultimateMoveState, P1.currentState);
+        Assert.True(P1.canBeDashAtk);
+        FightEndTests.Hit(P1, 10);
+        Assert.True(Until(() => P1.currentState == P1.idleState, 2f));
+        Assert.False(P1.canBeDashAtk);
+    }
+
+    [Fact]
+    public void AVolleyUltimateOfASingleShotFiresIt()
+    {
+        Fight(GameMode.TRANING, fighter: 2);
+        P1.currentPowerData.ultimateMoveS2Data.numProjectile = 1;
+        P1.KI = 100f;
+        Press("KI");
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<KiBlast>() != null, 1f));
     }
 
     [Fact]
