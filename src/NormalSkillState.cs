@@ -14,6 +14,12 @@ public class NormalSkillState : BasePlayerState
     private bool isSpawnParticle = false;
     private bool isSpawnProjectile = false;
 
+    public NormalSkillState(PlayerControl fighter)
+    {
+        _stateID = StateID.NormalMoveStateID;
+        _parent = fighter;
+    }
+
     public override bool CanEnterState()
     {
         return _parent.KI >= stateData.kiCost;
@@ -65,9 +71,15 @@ public class NormalSkillState : BasePlayerState
 
         if (isLeftHand)
         {
-            _parent.animator.Play("Normal_Skill_6");
+            _parent.animator.Play("Normal_Skill_0");
         }
-           
+        else
+        {
+            _parent.animator.Play("Normal_Skill_1");
+        }
+        isSpawnParticle = false;
+        isSpawnProjectile = false;
+        _runStateTime = 0f;
     }
 
     public override void CheckNextState()

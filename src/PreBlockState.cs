@@ -6,6 +6,12 @@ using UnityEngine;
 public class PreBlockState : BasePlayerState
 {
     private PlayerControl _parent;
+
+    public PreBlockState(PlayerControl fighter)
+    {
+        _parent = fighter;
+    }
+
     public override void LoadData()
     { }
 

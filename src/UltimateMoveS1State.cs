@@ -15,6 +15,12 @@ public class UltimateMoveS1State : BasePlayerState
 
     private bool mIsStartSkill;
 
+    public UltimateMoveS1State(PlayerControl fighter)
+    {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+    }
+
     public override void ExcuseState()
     {
         if (_runStateTime < stateData.chargeEnergyTime && !_parent.canBeDashAtk)
@@ -49,6 +55,8 @@ public class UltimateMoveS1State : BasePlayerState
 
     public override void ExitState()
     {
+        // The dash window opened in the charge closes when the state ends.
+        _parent.canBeDashAtk = false;
         if (!mIsStartSkill && superSkill != null)
         {
             mIsStartSkill = true;

@@ -11,8 +11,16 @@ public class UltimateMoveS2State2 : BasePlayerState
     private float mDeltaTime;
     private Vector3 atkDirection;
 
+    public UltimateMoveS2State2(PlayerControl fighter)
+    {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+    }
+
     public override void ExitState()
     {
+        // The dash window opened in the charge closes when the state ends.
+        _parent.canBeDashAtk = false;
         _parent.effectSpam.ShowAura(false, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
 
         // Cancel Skill 10 vibration

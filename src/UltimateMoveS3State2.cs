@@ -10,6 +10,12 @@ public class UltimateMoveS3State2 : BasePlayerState
     private Vector3 atkDirection;
     private bool isSpawnProjectile = false;
 
+    public UltimateMoveS3State2(PlayerControl fighter)
+    {
+        _stateID = StateID.UltimateMoveStateID;
+        _parent = fighter;
+    }
+
     public override void ReloadState(ReloadStateParam reloadData)
     {
         _parent.ChangeState(_parent.idleState);
@@ -36,6 +42,8 @@ public class UltimateMoveS3State2 : BasePlayerState
 
     public override void ExitState()
     {
+        // The dash window opened in the charge closes when the state ends.
+        _parent.canBeDashAtk = false;
         _parent.effectSpam.ShowAura(false, _parent.moveHandler.isGrounded, _parent.currentPowerData.kiColor);
 
         // Cancel skill 11 vibration
