@@ -115,9 +115,14 @@ public class AdsIronSource : Singleton<AdsIronSource>
 
     void OnRewardedVideoShowFailedEvent(IronSourceError e)
     {
-        // On a failed show the callback is dropped without being invoked, so the caller never
-        // hears back for this attempt.
-        onVideoEnded = null;
+        // A failed show is reported to the caller as a cancel, once, so it can go on without the
+        // reward.
+        if (onVideoEnded != null)
+        {
+            var callback = onVideoEnded;
+            onVideoEnded = null;
+            callback(AdsManager.AdsVideoEndError.UserCancel);
+        }
     }
 
     public bool IsVideoAvaiable()

@@ -155,6 +155,19 @@ public class FightEndTests : GameTest
     }
 
     [Fact]
+    public void AReviveAdThatFailsToShowLeavesForTheMenu()
+    {
+        Boot();
+        StartFight(GameMode.QUICK);
+        Ko(P1);
+        ToResult();
+        IronSource.Agent.FailNextRewardedShow();
+        Tap("RewardView", "OnReborn");
+        Assert.Equal(SceneIndex.MainScene, SceneManager.GetActiveScene().buildIndex);
+        Assert.IsType<SelectModeView>(Game.CurrentView());
+    }
+
+    [Fact]
     public void ReplayStartsAFreshFightAndAnAdDoublesTheClaim()
     {
         Boot();

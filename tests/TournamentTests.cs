@@ -115,6 +115,22 @@ public class TournamentTests : GameTest
     }
 
     [Fact]
+    public void AReviveAdThatFailsToShowSendsTheLossToTheBracket()
+    {
+        Boot();
+        OpenTournament();
+        TapButton("FightButton");
+        FightEndTests.ToFight();
+        FightEndTests.Ko(P1);
+        FightEndTests.StepUntil(() => Game.CurrentView() is TournamentRewardView);
+        IronSource.Agent.FailNextRewardedShow();
+        Tap("TournamentRewardView", "OnReborn");
+        Assert.IsType<TournamentMainView>(Game.CurrentView());
+        Assert.False(TM.IsPlayerAlive());
+        Assert.Equal("QUIT", Bracket.FightButton.GetComponentInChildren<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
     public void TheChampionIsPaidCoinsOnEasyThePrizeFighterOnHellThenDiamonds()
     {
         Boot();

@@ -1,6 +1,8 @@
 // Stand-in for the IronSource ads SDK (global namespace): no ad is fetched or shown. A rewarded video
 // is always available; showing one raises opened, rewarded (with its placement) and closed on the next
-// frames. Interstitials open and close the same way; banners are flags.
+// frames. Interstitials open and close the same way; banners are flags. Only a test's own call
+// (FailNextRewardedShow, visible to the Tests assembly alone) makes the next show fail, as a network
+// may fail to show a video it reported available.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -65,6 +67,7 @@ public class IronSourceEvents : MonoBehaviour
     internal static void RewardedOpened() { onRewardedVideoAdOpenedEvent?.Invoke(); onRewardedVideoAdStartedEvent?.Invoke(); }
     internal static void RewardedRewarded(IronSourcePlacement p) { onRewardedVideoAdEndedEvent?.Invoke(); onRewardedVideoAdRewardedEvent?.Invoke(p); }
     internal static void RewardedClosed() => onRewardedVideoAdClosedEvent?.Invoke();
+    internal static void RewardedShowFailed(IronSourceError e) => onRewardedVideoAdShowFailedEvent?.Invoke(e);
     internal static void InterstitialReady() => onInterstitialAdReadyEvent?.Invoke();
     internal static void InterstitialOpened() { onInterstitialAdOpenedEvent?.Invoke(); onInterstitialAdShowSucceededEvent?.Invoke(); }
     internal static void InterstitialClosed() => onInterstitialAdClosedEvent?.Invoke();
@@ -79,6 +82,7 @@ public class IronSource
     readonly Queue<Action> nextFrames = new Queue<Action>();
     readonly HashSet<string> units = new HashSet<string>();
     bool interstitialLoaded;
+    int failedShows;
     /// <summary>Whether a banner is shown now.</summary>
     public bool BannerShown { get; private set; }
     /// <summary>How many rewarded videos and interstitials were shown.</summary>
@@ -108,12 +112,21 @@ public class IronSource
     public void showRewardedVideo(string placementName)
     {
         if (!isRewardedVideoAvailable()) return;
+        if (failedShows > 0)
+        {
+            failedShows--;
+            nextFrames.Enqueue(() => IronSourceEvents.RewardedShowFailed(new IronSourceError(520, "Show failed")));
+            return;
+        }
         RewardedShown++;
         Debug.Log("[IronSource] rewarded video shown (" + placementName + ")");
         nextFrames.Enqueue(IronSourceEvents.RewardedOpened);
         nextFrames.Enqueue(() => IronSourceEvents.RewardedRewarded(new IronSourcePlacement(placementName, "Virtual Item", 1)));
         nextFrames.Enqueue(IronSourceEvents.RewardedClosed);
     }
+
+    /// <summary>For a test only (after it boots the game): the next rewarded video fails to show.</summary>
+    internal void FailNextRewardedShow() => failedShows++;
 
     public void loadInterstitial()
     {
