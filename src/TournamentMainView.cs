@@ -150,8 +150,11 @@ public class TournamentMainView : View
                     var dialogParam = new MessageDialogParams();
                     dialogParam.OnButtonOK += () =>
                     {
-                        // The reward is granted before this OK handler runs. Surrender then ends
-                        // the finished tournament and leaves for mode select.
+                        // The reward is granted before this OK handler runs. The claim is then
+                        // recorded as a win at round 4, which marks the first clear so later
+                        // clears pay the repeat reward, and Surrender ends the finished tournament
+                        // and leaves for mode select.
+                        TournamentManager.I.PlayerEndGame(true);
                         TournamentManager.I.Surrender();
                         SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(() => { ViewManager.BackEmptyWithView(ViewIndex.SelectModeView); });
                     };

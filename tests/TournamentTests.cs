@@ -131,6 +131,23 @@ public class TournamentTests : GameTest
     }
 
     [Fact]
+    public void ASecondChampionshipOnADifficultyPaysTheRepeatReward()
+    {
+        Boot();
+        foreach (var won in new[] { "You have win 25 Coin!!", "You have win 5 Coin!!" })
+        {
+            OpenTournament();
+            for (int round = 0; round < 4; round++) TM.PlayerEndGame(true);
+            TapButton("SurrenderButton");
+            Tap("SelectModeView", "OnGo");
+            TapButton("FightButton");
+            Assert.Equal(won, ((MessageDialog)Game.Dialogs().Single()).LBL_MESSAGE.text);
+            Tap("MessageDialog", "OnOK");
+        }
+        Assert.Equal(30, Data.zeni);
+    }
+
+    [Fact]
     public void TheChampionIsPaidCoinsOnEasyThePrizeFighterOnHellThenDiamonds()
     {
         Boot();
