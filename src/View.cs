@@ -15,7 +15,7 @@ public class View : MonoBehaviour
     }
 
     public virtual void Refresh() { }
-    public void SwitchingView() { }
+    public virtual void SwitchingView() { }
 
     public virtual void WalkedIn()
     {

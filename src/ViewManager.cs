@@ -134,7 +134,10 @@ public class ViewManager : SingletonMono<ViewManager>
 		this.curView = this.nextView;
 		this.curView.viewID = this.currentViewIndex;
 		this.nextView = null;
-		this.curView.PreWalkIn();
+		if (!this.curView.PreWalkIn())
+		{
+			yield break;
+		}
 		this.PlaceOnscreen(this.curView);
 		// WalkIn returns the animation length in seconds; the callback runs only after it has
 		// elapsed.
@@ -175,7 +178,10 @@ public class ViewManager : SingletonMono<ViewManager>
 
 	private IEnumerator ExecuteWalkOut()
 	{
-		this.curView.PreWalkOut();
+		if (!this.curView.PreWalkOut())
+		{
+			yield break;
+		}
 		yield return new WaitForSeconds(this.curView.WalkOut());
 		this.curView.WalkedOut();
 		// The single-frame yields between the steps give each callback a frame to settle before
