@@ -242,6 +242,7 @@ public class DataManager : SingletonMono<DataManager>
                 flag = true;
             }
         }
+        SaveGameData();
     }
 
     public int GetZeni()
@@ -550,5 +551,6 @@ public class DataManager : SingletonMono<DataManager>
                 flag = true;
             }
         }
+        SaveGameData();
     }
 }

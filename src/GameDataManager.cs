@@ -120,8 +120,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
         dict["User_Pay_Type"] = GetPayType();
         dict["User_Collection"] = SingletonMono<DataManager>.I.GetNumUnlockedCharacter();
         dict["Mode"] = mode;
-        // This event has the same name as a purchase and tells them apart only by the Mode key.
-        SingletonMono<TrackingManager>.I.TrackEvent("BUY_IAP", dict);
+        SingletonMono<TrackingManager>.I.TrackEvent("START_GAME", dict);
     }
 
     public void TrackingUseBooster(string booster, string mode)
@@ -132,7 +131,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
         dict["User_Collection"] = SingletonMono<DataManager>.I.GetNumUnlockedCharacter();
         dict["Booster"] = booster;
         dict["Mode"] = mode;
-        SingletonMono<TrackingManager>.I.TrackEvent("BUY_IAP", dict);
+        SingletonMono<TrackingManager>.I.TrackEvent("USE_BOOSTER", dict);
     }
 
     public void WatchAds(string adsType)
@@ -142,7 +141,7 @@ public class GameDataManager : Singleton<GameDataManager>, ISaveData
         dict["User_Pay_Type"] = GetPayType();
         dict["User_Collection"] = SingletonMono<DataManager>.I.GetNumUnlockedCharacter();
         dict["Ads_Type"] = adsType;
-        SingletonMono<TrackingManager>.I.TrackEvent("BUY_IAP", dict);
+        SingletonMono<TrackingManager>.I.TrackEvent("WATCH_ADS", dict);
         
         // The ad is counted after tracking, so the event does not include this view.
         saveData.AdsCount++;
