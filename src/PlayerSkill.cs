@@ -473,7 +473,8 @@ public class PlayerUltimateMoveS2State : PlayerUltimateMoveState
 
 	public override void CheckNextState()
 	{
-		if (_runStateTime > stateData.endTime)
+		// The last shot is due at endTime itself, so the state waits for it before leaving.
+		if (_runStateTime > stateData.endTime && mNumSpawnedProjectile >= stateData.numProjectile)
 		{
 			_parent.ChangeState(_parent.idleState);
 		}

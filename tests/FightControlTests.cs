@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ControlFreak2;
 using UnityEngine;
 using Xunit;
@@ -137,14 +138,28 @@ public class FightControlTests : GameTest
         Assert.False(P1.canBeDashAtk);
     }
 
-    [Fact]
-    public void AVolleyUltimateOfASingleShotFiresIt()
+    /// <summary>Stone's volley fires every shot before the state ends: its data's five, or a single one.</summary>
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void AVolleyUltimateFiresEachOfItsShots(int single)
     {
         Fight(GameMode.TRANING, fighter: 2);
-        P1.currentPowerData.ultimateMoveS2Data.numProjectile = 1;
+        var volley = P1.currentPowerData.ultimateMoveS2Data;
+        if (single == 1) volley.numProjectile = 1;
         P1.KI = 100f;
         Press("KI");
-        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<KiBlast>() != null, 1f));
+        Assert.Same(P1.ultimateMoveState, P1.currentState);
+        int shots = 0;
+        var flying = new KiBlast[0];
+        while (P1.currentState == P1.ultimateMoveState)
+        {
+            EngineLoop.Step();
+            var now = UnityEngine.Object.FindObjectsOfType<KiBlast>();
+            shots += now.Except(flying).Count();
+            flying = now;
+        }
+        Assert.Equal(volley.numProjectile, shots);
     }
 
     [Fact]
