@@ -39,8 +39,8 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
 
         mNumSpawnedProjectile = 0;
         // Spacing between shots, e.g. endTime 3, timeCreate 1, five shots gives 0.5 s.
-        // numProjectile must be above one, or the divisor is zero.
-        mDeltaTime = (stateData.endTime - stateData.projectile.timeCreate) / (stateData.numProjectile - 1);
+        // A single shot fires at timeCreate.
+        mDeltaTime = (stateData.endTime - stateData.projectile.timeCreate) / Mathf.Max(1, stateData.numProjectile - 1);
 
         if (stateData.isShowAura)
         {

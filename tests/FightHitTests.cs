@@ -291,10 +291,14 @@ public class FightHitTests : GameTest
         Assert.Null(UnityEngine.Object.FindObjectOfType<PowerOrb>());
     }
 
-    [Fact]
-    public void ABarrageFiresAllItsShotsBeforeItEnds()
+    /// <summary>The AI's barrage fires every shot before the state ends: its data's five, or a single one.</summary>
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void ABarrageFiresAllItsShotsBeforeItEnds(int single)
     {
         Fight(2, freeze: false);
+        if (single == 1) P2.currentPowerData.ultimateMoveS2Data.numProjectile = 1;
         AI.currentTask = TaskIndex.WantToUltimateMove;
         P2.KI = 100f;
         EngineLoop.Step();
