@@ -55,9 +55,9 @@ public class PlayerControl : BaseCharacter
 		superKiThreshold = currentPowerData.maxKI;
 		// KI starts at half of superKiThreshold, or at the full threshold when BoostKi is on; for
 		// example maxKI 100 gives 50 or 100.
-		KI = ((!SingletonMono<GameManager>.I.BoostKi) ? ((float)superKiThreshold / 2f) : ((float)superKiThreshold / 1f));
+		KI = ((!SingletonMono<GameManager>.I.BoostKi) ? (superKiThreshold / 2f) : (superKiThreshold / 1f));
 		// BoostHp scales max HP by 1.5; for example maxHP 1000 becomes 1500.
-		maxHp = (int)((float)currentPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
+		maxHp = (int)(currentPowerData.maxHP * (SingletonMono<GameManager>.I.BoostHp ? 1.5f : 1f));
 		HP = maxHp;
 		// In survival, HP carried over from the previous fight replaces full HP, but only when it
 		// is above zero, so a fresh run still starts at maxHp.
@@ -106,10 +106,10 @@ public class PlayerControl : BaseCharacter
 				LoadAnim(currentPowerData.animatorController);
 			}
 			superKiThreshold = currentPowerData.maxKI;
-			maxHp = (int)((float)currentPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
+			maxHp = (int)(currentPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
 			// HP grows by the difference between the two max HP values, keeping damage already
 			// taken; for example 600 of 1000 becoming max 1400 gives 1000.
-			HP += maxHp - (int)((float)previousPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
+			HP += maxHp - (int)(previousPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
 			comboIndex = currentPowerData.def;
 			// ultimateCustom picks which ultimate state class is used; any other value falls back
 			// to the base ultimate state.
@@ -254,7 +254,7 @@ public class PlayerControl : BaseCharacter
 			if (SingletonMono<DataManager>.I.saveData.gameDifficult == GameDifficult.HELL)
 			{
 				// Hell difficulty adds 20 percent, truncated; for example 25 becomes 30.
-				dame = (int)((float)dame * 1.2f);
+				dame = (int)(dame * 1.2f);
 			}
 			HP -= dame;
 		}
