@@ -195,19 +195,19 @@ public class PlayerControl : BaseCharacter
 
 	public void ForceFacingEnemy()
 	{
-		Vector3 vector;
+		Vector3 right;
 		if (_oppenent._trans.position.x > _trans.position.x)
 		{
 			characterTransform.localScale = new Vector3(1f, 1f, 1f);
-			vector = _oppenent._trans.position - _trans.position;
+			right = _oppenent._trans.position - _trans.position;
 		}
 		else
 		{
 			characterTransform.localScale = new Vector3(-1f, 1f, 1f);
-			vector = _trans.position - _oppenent._trans.position;
+			right = _trans.position - _oppenent._trans.position;
 		}
-		vector.Normalize();
-		characterTransform.right = vector;
+		right.Normalize();
+		characterTransform.right = right;
 	}
 
 	public void StopFacingEnemy()
@@ -446,9 +446,9 @@ public class PlayerControl : BaseCharacter
 		{
 			if (hitData.hitFx != null)
 			{
-				Transform obj = effectSpam.SpawnPrefab(hitData.hitFx);
+				Transform hitEffect = effectSpam.SpawnPrefab(hitData.hitFx);
 				// The effect is pushed 10 units toward the opponent from the contact point.
-				obj.position = position + GetOpDirection() * 10f;
+				hitEffect.position = position + GetOpDirection() * 10f;
 			}
 			audioHandle.PlaySound(hitData.hitSound);
 			if (stateID == StateID.AtkComboStateID)
@@ -473,11 +473,11 @@ public class PlayerControl : BaseCharacter
 		// return null.
 		characterTransform = _trans.Find("BODY");
 		// An empty child of the body is made to serve as the anchor for spawn positions.
-		GameObject obj = new GameObject();
-		obj.transform.SetParent(characterTransform);
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		anchorTransform = obj.transform;
+		GameObject anchor = new GameObject();
+		anchor.transform.SetParent(characterTransform);
+		anchor.transform.localPosition = Vector3.zero;
+		anchor.transform.localScale = Vector3.one;
+		anchorTransform = anchor.transform;
 		effectSpam = GetComponent<FighterEffectSpam>();
 		effectSpam.Init();
 		if (currentPowerData.fighterName == "Ultra Instinct Goku" || currentPowerData.fighterName == "Ultra Instinct Vegeta")
@@ -510,8 +510,8 @@ public class PlayerControl : BaseCharacter
 			currentState.ReloadState();
 			if (hitData.hitFx != null)
 			{
-				Transform obj = effectSpam.SpawnPrefab(hitData.hitFx);
-				obj.position = _posHit + GetOpDirection();
+				Transform hitEffect = effectSpam.SpawnPrefab(hitData.hitFx);
+				hitEffect.position = _posHit + GetOpDirection();
 			}
 		}
 		else if (currentState.ID == StateID.HitNormalStateID)
