@@ -434,8 +434,7 @@ public class PlayerControl : BaseCharacter
 		}
 		else if (_oppenent.stateID == StateID.BlockStateID && !hitData.canBreakBlock)
 		{
-			AtkReloadParam atkReloadParam = new AtkReloadParam(false, true);
-			currentState.ReloadState(atkReloadParam);
+			currentState.ReloadState(new AtkReloadParam(false, true));
 			if (stateID == StateID.AtkComboStateID)
 			{
 				effectSpam.SpawnBlockFX(position);
@@ -453,8 +452,7 @@ public class PlayerControl : BaseCharacter
 			audioHandle.PlaySound(hitData.hitSound);
 			if (stateID == StateID.AtkComboStateID)
 			{
-				AtkReloadParam atkReloadParam2 = new AtkReloadParam(true, false);
-				currentState.ReloadState(atkReloadParam2);
+				currentState.ReloadState(new AtkReloadParam(true, false));
 			}
 		}
 		// SUPER_ATK_PUSH always restarts the current state after the blocked or landed branch.
