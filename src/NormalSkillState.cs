@@ -98,8 +98,8 @@ public class NormalSkillState : BasePlayerState
 
     private void SpawnParticleFX()
     {
-        Transform projectile = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
-        projectile.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
-        projectile.right = _parent.GetOpDirection();
+        Transform particle = _parent.effectSpam.SpawnPrefab(stateData.particleFx.prefab);
+        particle.position = _parent.CalculatorSpawnPosition(stateData.particleFx.offset);
+        particle.right = _parent.GetOpDirection();
     }
 }
