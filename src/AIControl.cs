@@ -188,8 +188,8 @@ public class AIControl : MonoBehaviour
 		}
 		case TaskIndex.WantToAtk:
 		{
-			float distanceToOpponent3 = GetDistanceToOpponent();
-			if (distanceToOpponent3 < _configAI.melee_range)
+			float distanceToOpponent = GetDistanceToOpponent();
+			if (distanceToOpponent < _configAI.melee_range)
 			{
 				_enterStateCoroutine = DelayEnterState(_npcControl.atkComboState[0], _configAI.action_delay);
 				StartCoroutine(_enterStateCoroutine);
@@ -202,8 +202,8 @@ public class AIControl : MonoBehaviour
 		}
 		case TaskIndex.WantToStrongAtk:
 		{
-			float distanceToOpponent2 = GetDistanceToOpponent();
-			if (distanceToOpponent2 < _configAI.strong_atk_range)
+			float distanceToOpponent = GetDistanceToOpponent();
+			if (distanceToOpponent < _configAI.strong_atk_range)
 			{
 				_enterStateCoroutine = DelayEnterState(_npcControl.superMoveState, _configAI.action_delay);
 				StartCoroutine(_enterStateCoroutine);
@@ -214,8 +214,8 @@ public class AIControl : MonoBehaviour
 		}
 		case TaskIndex.WantToCounter:
 		{
-			float distanceToOpponent4 = GetDistanceToOpponent();
-			if (distanceToOpponent4 < _configAI.melee_range)
+			float distanceToOpponent = GetDistanceToOpponent();
+			if (distanceToOpponent < _configAI.melee_range)
 			{
 				_enterStateCoroutine = DelayEnterState(_npcControl.counterState, _configAI.action_delay);
 				StartCoroutine(_enterStateCoroutine);
@@ -575,8 +575,8 @@ public class AIControl : MonoBehaviour
 	/// </summary>
 	public bool WillActive(int rate)
 	{
-		int num = UnityEngine.Random.Range(0, 10000) % 100;
-		if (num < rate)
+		int roll = UnityEngine.Random.Range(0, 10000) % 100;
+		if (roll < rate)
 		{
 			return true;
 		}
@@ -590,12 +590,12 @@ public class AIControl : MonoBehaviour
 	/// </summary>
 	public TaskIndex ChooseMeleeTask()
 	{
-		int num = UnityEngine.Random.Range(0, 10000) % 100;
-		if (num < _configAI.atk_combo_rate)
+		int roll = UnityEngine.Random.Range(0, 10000) % 100;
+		if (roll < _configAI.atk_combo_rate)
 		{
 			return TaskIndex.WantToAtk;
 		}
-		if (num < _configAI.atk_combo_rate + _configAI.atk_strong_rate)
+		if (roll < _configAI.atk_combo_rate + _configAI.atk_strong_rate)
 		{
 			return TaskIndex.WantToStrongAtk;
 		}
