@@ -104,8 +104,8 @@ public class NpcControl : BaseCharacter
 			currentState.ReloadState();
 			if (hitData.hitFx != null)
 			{
-				Transform transform = effectSpam.SpawnPrefab(hitData.hitFx);
-				transform.position = position + GetOpDirection();
+				Transform hitEffect = effectSpam.SpawnPrefab(hitData.hitFx);
+				hitEffect.position = position + GetOpDirection();
 			}
 		}
 		else if (currentState.ID == StateID.HitNormalStateID)
@@ -259,8 +259,8 @@ public class NpcControl : BaseCharacter
 		counterState.LoadData();
 		normalMoveState.LoadData();
 		ultimateMoveState.LoadData();
-		int num = currentPowerData.hitDataList.Length;
-		for (int j = 0; j < num; j++)
+		int hitDataCount = currentPowerData.hitDataList.Length;
+		for (int j = 0; j < hitDataCount; j++)
 		{
 			if (currentPowerData.hitDataList[j].hitFx != null)
 			{
@@ -333,7 +333,7 @@ public class NpcControl : BaseCharacter
 	/// A broken hit ignores block and counter and always deals damage, reusing the normal hit
 	/// reaction.
 	/// </summary>
-	private void OnGetHitBroken(HitData hit, Vector3 motion)
+	private void OnGetHitBroken(HitData hit, Vector3 position)
 	{
 		if (currentState.ID == StateID.HitNormalStateID)
 		{
@@ -357,11 +357,11 @@ public class NpcControl : BaseCharacter
 		characterTransform = _trans.Find("BODY");
 		// An empty child of BODY used as an anchor: CalculatorSpawnPosition sets its local offset
 		// and reads back the world position, so offsets follow the body's flip and rotation.
-		GameObject obj = new GameObject();
-		obj.transform.SetParent(characterTransform);
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		anchorTransform = obj.transform;
+		GameObject anchor = new GameObject();
+		anchor.transform.SetParent(characterTransform);
+		anchor.transform.localPosition = Vector3.zero;
+		anchor.transform.localScale = Vector3.one;
+		anchorTransform = anchor.transform;
 		effectSpam = GetComponent<FighterEffectSpam>();
 		effectSpam.Init();
 		if (currentPowerData.fighterName == "Ultra Instinct Goku" || currentPowerData.fighterName == "Ultra Instinct Vegeta")
@@ -482,13 +482,13 @@ public class NpcControl : BaseCharacter
 		return (_oppenent._trans.position - _trans.position).normalized;
 	}
 
-	private void DecreaseHP(int rate)
+	private void DecreaseHP(int dame)
 	{
 		if (!trainingFlag)
 		{
 			// Training mode never loses HP. With BoostPower on, damage is scaled by 1.3 and
 			// rounded: 10 becomes 13, 7 becomes 9.
-			HP = HP - Mathf.RoundToInt(rate * (GameManager.I.BoostPower ? 1.3f : 1f));
+			HP = HP - Mathf.RoundToInt(dame * (GameManager.I.BoostPower ? 1.3f : 1f));
 		}
 	}
 
@@ -535,14 +535,14 @@ public class NpcControl : BaseCharacter
 			}
 			if (hitData.hitFx != null)
 			{
-				Transform transform = effectSpam.SpawnPrefab(hitData.hitFx);
-				transform.position = position + GetOpDirection() * 10f;
+				Transform hitEffect = effectSpam.SpawnPrefab(hitData.hitFx);
+				hitEffect.position = position + GetOpDirection() * 10f;
 			}
 			audioHandle.PlaySound(hitData.hitSound);
 			if (stateID == StateID.AtkComboStateID)
 			{
-				AtkReloadParam reloadParam2 = new AtkReloadParam(true, false);
-				currentState.ReloadState(reloadParam2);
+				AtkReloadParam reloadParam = new AtkReloadParam(true, false);
+				currentState.ReloadState(reloadParam);
 			}
 		}
 		// This hit index always reloads the current state, whether or not the hit was blocked.
