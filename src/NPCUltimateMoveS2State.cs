@@ -98,7 +98,7 @@ public class NPCUltimateMoveS2State : NPCUltimateMoveState
             _prefab.GetComponent<BaseSkill>().StartSkill(_parent);
             // Each shot carries 1/numProjectile of the hit, so a full barrage equals one ultimate
             // hit.
-            _prefab.GetComponent<BaseSkill>().SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, 1.0f / (float)stateData.numProjectile);
+            _prefab.GetComponent<BaseSkill>().SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, 1.0f / stateData.numProjectile);
 
             SingletonMono<CameraFxHandle>.I.ShakeShort();
 

@@ -86,7 +86,7 @@ public class NPCUltimateMoveS3State : NPCUltimateMoveState
                 _prefab.GetComponent<BaseSkill>().StartSkill(_parent);
                 // Damage is split evenly, so hitting with every shot adds up to one full ultimate
                 // hit.
-                _prefab.GetComponent<BaseSkill>().SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, 1.0f / (float)stateData.numProjectile);
+                _prefab.GetComponent<BaseSkill>().SetHitData(HitDataIndexName.ULTIMATE_MOVE_0, 1.0f / stateData.numProjectile);
                 
                 // Equal angular spacing, e.g. eight shots are 45 degrees apart starting from the
                 // aim direction.
