@@ -30,10 +30,10 @@ public class MoveState2 : NpcBaseState
 		// Lerp with deltaTime times the factor. At a factor of 10 and 60 fps, velocity closes
 		// about 17% of the gap per frame.
 		_velocity.x = Mathf.Lerp(_velocity.x, moveDirection.x * moveSpeed.x, Time.deltaTime * smoothedMovementFactor);
-		Vector3 oppenentPos = _parent.GetOpDirection();
+		Vector3 opDirection = _parent.GetOpDirection();
 		// Vertical velocity eases only when both thresholds are met; otherwise _velocity.y keeps
 		// its last value.
-		if (oppenentPos.y < 0.619f && moveDirection.y < -1.471f)
+		if (opDirection.y < 0.619f && moveDirection.y < -1.471f)
 		{
 			_velocity.y = Mathf.Lerp(_velocity.y, moveDirection.y * (moveSpeed.y + 0.49f), Time.deltaTime * smoothedMovementFactor);
 		}

@@ -123,26 +123,26 @@ public class UltimateMoveState : BaseBossAttack
 
     private void SpawnAuraEffect(int _index)
     {
-        Transform p = _parent.effectSpam.SpawnPrefab(stateData.auraFx[_index].prefab);
-        p.position = _parent.CalculatorSpawnPosition(stateData.auraFx[_index].offset);
-        p.right = atkDirection;
+        Transform effect = _parent.effectSpam.SpawnPrefab(stateData.auraFx[_index].prefab);
+        effect.position = _parent.CalculatorSpawnPosition(stateData.auraFx[_index].offset);
+        effect.right = atkDirection;
 
         // Effects that destroy themselves are not tracked, so they are never despawned twice.
         if (!stateData.auraFx[_index].isAutoDestroy)
         {
-            auraFxSpawn.Add(p);
+            auraFxSpawn.Add(effect);
         }
     }
 
     private void SpawnPrepareEffect(int _index)
     {
-        Transform p = this._parent.effectSpam.SpawnPrefab(stateData.prepareFx[_index].prefab);
-        p.position = _parent.CalculatorSpawnPosition(stateData.prepareFx[_index].offset);
-        p.right = atkDirection;
+        Transform effect = this._parent.effectSpam.SpawnPrefab(stateData.prepareFx[_index].prefab);
+        effect.position = _parent.CalculatorSpawnPosition(stateData.prepareFx[_index].offset);
+        effect.right = atkDirection;
 
         if (!stateData.prepareFx[_index].isAutoDestroy)
         {
-            prepareFxSpawn.Add(p);
+            prepareFxSpawn.Add(effect);
         }
     }
 
