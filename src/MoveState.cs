@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// AI-driven movement. Velocity is eased toward moveDirection times moveSpeed.
 /// </summary>
-public class MoveState2 : NpcBaseState
+public class MoveState : NpcBaseState
 {
 
 	#region Properties

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Block state. blockTime counts down each frame, and the AI is asked to end the task once
 /// blockTime falls under the threshold.
 /// </summary>
-public class BlockState2 : NpcBaseState
+public class BlockState : NpcBaseState
 {
 
 	#region Properties
