@@ -53,9 +53,9 @@ public class InGameManager : SingletonMono<InGameManager>
 
         CreateAndInitPlayer();
         CreateAndInitNPC();
-        this._player._oppenent = this._npcenemy as BaseCharacter;
-        this._npcenemy._oppenent = this._player as BaseCharacter;
-        SingletonMono<CameraFxHandle>.I.SetP(this._player.transform, (this._npcenemy as BaseCharacter).transform);
+        this._player._oppenent = this._npcenemy;
+        this._npcenemy._oppenent = this._player;
+        SingletonMono<CameraFxHandle>.I.SetP(this._player.transform, this._npcenemy.transform);
     }
      void Start()
     {
@@ -101,7 +101,7 @@ public class InGameManager : SingletonMono<InGameManager>
         SingletonMono<InGameGUI>.I.p2Hub.SetAvatar(record.image);
         // The HUD bar takes its maximum from the first level only.
         SingletonMono<InGameGUI>.I.p2Hub.SetMaxHp(charInf[0].maxHP);
-        ((BaseCharacter)this._npcenemy).InitFighter(charInf);
+        this._npcenemy.InitFighter(charInf);
         coreObj.transform.position = this._mapInfo.p2SpawmPoint.position;
     }
     void CreateAndInitPlayer()
@@ -163,8 +163,8 @@ public class InGameManager : SingletonMono<InGameManager>
 
         // Opponent links are swapped to the new AI before the old one is destroyed, so nothing
         // targets a dead object.
-        this._player._oppenent = this._npcenemy as BaseCharacter;
-        this._npcenemy._oppenent = this._player as BaseCharacter;
+        this._player._oppenent = this._npcenemy;
+        this._npcenemy._oppenent = this._player;
 
         this._npcenemy.PlaySound(SoundIndex.TELEPORT);
         this._npcenemy.PlayAnimation("Tranform_2_2");
@@ -173,7 +173,7 @@ public class InGameManager : SingletonMono<InGameManager>
         yield return new WaitForSeconds(3.0f);
         this._npcenemy.StartFight();
 
-        SingletonMono<CameraFxHandle>.I.SetP(this._player.transform, (this._npcenemy as BaseCharacter).transform);
+        SingletonMono<CameraFxHandle>.I.SetP(this._player.transform, this._npcenemy.transform);
         yield return new WaitForSeconds(3.0f);
         DestroyImmediate(beforeNpc.gameObject);
     }
