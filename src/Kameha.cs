@@ -130,7 +130,7 @@ public class Kameha : BaseSkill
         float width = Vector3.Distance(startPoint.position, endPoint.position);
         Vector2 size = new Vector2(width, height); // width là chiều dài của tia laser
         // Zero distance makes this an overlap test of the box covering the whole current beam.
-        RaycastHit2D[] hits = Physics2D.BoxCastAll(pos, size, startPoint.eulerAngles.z, Vector2.zero, 0f, (int)targetMask);
+        RaycastHit2D[] hits = Physics2D.BoxCastAll(pos, size, startPoint.eulerAngles.z, Vector2.zero, 0f, targetMask);
         int count = hits.Length;
         if (count > 0)
         {
@@ -223,7 +223,7 @@ public class Kameha : BaseSkill
         Vector3 originPos = startPoint.position;
         Vector3 otherPos = originPos + direction * 1000;
         Vector2 detec_size = new Vector2(2000, height);
-        RaycastHit2D[] hits_detect = Physics2D.BoxCastAll(otherPos, detec_size, startPoint.eulerAngles.z, Vector2.zero, 0f, (int)targetMask);
+        RaycastHit2D[] hits_detect = Physics2D.BoxCastAll(otherPos, detec_size, startPoint.eulerAngles.z, Vector2.zero, 0f, targetMask);
         int detectCount = hits_detect.Length;
         if (detectCount > 0)
         {

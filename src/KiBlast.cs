@@ -61,7 +61,7 @@ public class KiBlast : BaseSkill
     /// <param name="dis"></param>
     void Move(Vector2 dis)
     {
-        RaycastHit2D hitTarget = Physics2D.Raycast(transform_.position, transform_.right, dis.magnitude, (int)targetMask);
+        RaycastHit2D hitTarget = Physics2D.Raycast(transform_.position, transform_.right, dis.magnitude, targetMask);
         if (hitTarget)
         {
             hitSmt = true;
