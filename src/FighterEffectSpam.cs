@@ -72,11 +72,11 @@ public class FighterEffectSpam : MonoBehaviour
 		transEfect = _transform.Find("SPRITE");
 		// The spawn point is a child of the fighter's first child, so effect offsets are in that
 		// child's local space and follow its position, rotation and scale.
-		GameObject gameObject = new GameObject("SpamEffPoint");
-		gameObject.transform.SetParent(_transform);
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		transEfectPoint = gameObject.transform;
+		GameObject spawnPoint = new GameObject("SpamEffPoint");
+		spawnPoint.transform.SetParent(_transform);
+		spawnPoint.transform.localPosition = Vector3.zero;
+		spawnPoint.transform.localScale = new Vector3(1f, 1f, 1f);
+		transEfectPoint = spawnPoint.transform;
 		_spawnPool = PoolManager.Pools["InGameEffect"];
 		// The ghost pool preloads 10 instances. The other pools default to 1, or use the first
 		// argument given here.
@@ -98,13 +98,13 @@ public class FighterEffectSpam : MonoBehaviour
 		AddListSpawnEffect(prefab, preloadAmount, limitAmount);
 	}
 
-	private void AddListSpawnEffect(Transform objSpamEffectProject, int preloadAmount = 1, int limitAmount = 1)
+	private void AddListSpawnEffect(Transform prefab, int preloadAmount = 1, int limitAmount = 1)
 	{
 		// Pools are keyed by prefab name. A second prefab with the same name is ignored, so the
 		// first registration's preload amount stays in effect.
-		if (!_spawnPool.prefabPools.ContainsKey(objSpamEffectProject.name))
+		if (!_spawnPool.prefabPools.ContainsKey(prefab.name))
 		{
-			PrefabPool prefabPool = new PrefabPool(objSpamEffectProject);
+			PrefabPool prefabPool = new PrefabPool(prefab);
 			prefabPool.preloadAmount = preloadAmount;
 			// Despawned instances are kept rather than destroyed, so the preloaded count is not
 			// trimmed during a fight.
@@ -141,14 +141,14 @@ public class FighterEffectSpam : MonoBehaviour
 	{
 		if (isShow)
 		{
-			Transform transform = _spawnPool.Spawn(tranformAuraPrefab.prefab);
-			transform.GetComponent<SpriteRenderer>().color = auraColor;
-			transform.position = transEfect.position;
-			transform.localRotation = _transform.localRotation;
-			transform.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, sizeBody);
+			Transform aura = _spawnPool.Spawn(tranformAuraPrefab.prefab);
+			aura.GetComponent<SpriteRenderer>().color = auraColor;
+			aura.position = transEfect.position;
+			aura.localRotation = _transform.localRotation;
+			aura.localScale = Vector3.Scale(tranformAuraPrefab.prefab.localScale, sizeBody);
 			// spawnFxList is shared with ShowAura. Hiding either aura despawns every effect in the
 			// list, including those spawned by the other method.
-			spawnFxList.Add(transform);
+			spawnFxList.Add(aura);
 			return;
 		}
 		// Every listed instance is despawned before the list is cleared. Clearing first would
@@ -168,21 +168,21 @@ public class FighterEffectSpam : MonoBehaviour
 			// The loop sound keeps playing until ShowAura(false) fades it out.
 			_audioHandle.PlaySound(SoundIndex.KI_CHARGE_START);
 			_audioHandle.PlaySound(SoundIndex.KI_CHARGE_LOOP);
-			Transform transform = _spawnPool.Spawn(auraPrefab.prefab);
-			transform.GetComponent<SpriteRenderer>().color = auraColor;
-			transform.position = transEfect.position;
-			transform.localRotation = _transform.localRotation;
-			transform.localScale = Vector3.Scale(auraPrefab.prefab.localScale, sizeBody);
-			spawnFxList.Add(transform);
+			Transform aura = _spawnPool.Spawn(auraPrefab.prefab);
+			aura.GetComponent<SpriteRenderer>().color = auraColor;
+			aura.position = transEfect.position;
+			aura.localRotation = _transform.localRotation;
+			aura.localScale = Vector3.Scale(auraPrefab.prefab.localScale, sizeBody);
+			spawnFxList.Add(aura);
 			// A ground charge adds three entries to spawnFxList: the aura and two ground effects.
 			if (isOnGround)
 			{
-				Transform transform2 = _spawnPool.Spawn(chargeKiGround1Prefab.prefab);
-				transform2.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
-				spawnFxList.Add(transform2);
-				Transform transform3 = _spawnPool.Spawn(chargeKiGround2Prefab.prefab);
-				transform3.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
-				spawnFxList.Add(transform3);
+				Transform groundFx1 = _spawnPool.Spawn(chargeKiGround1Prefab.prefab);
+				groundFx1.position = CalculatorSpawnPosition(chargeKiGround1Prefab.offset);
+				spawnFxList.Add(groundFx1);
+				Transform groundFx2 = _spawnPool.Spawn(chargeKiGround2Prefab.prefab);
+				groundFx2.position = CalculatorSpawnPosition(chargeKiGround2Prefab.offset);
+				spawnFxList.Add(groundFx2);
 			}
 		}
 		else
@@ -200,21 +200,21 @@ public class FighterEffectSpam : MonoBehaviour
 	public void SpawnJumpFX()
 	{
 		_audioHandle.PlaySound(SoundIndex.JUMP);
-		Transform transform = _spawnPool.Spawn(jumpFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
+		Transform fx = _spawnPool.Spawn(jumpFXPrefab.prefab);
+		fx.position = CalculatorSpawnPosition(jumpFXPrefab.offset);
 	}
 
 	public void SpawnMoveFX(bool isFlip)
 	{
-		Transform transform = _spawnPool.Spawn(moveFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(moveFXPrefab.offset);
-		transform.GetComponent<SpriteRenderer>().flipX = isFlip;
+		Transform fx = _spawnPool.Spawn(moveFXPrefab.prefab);
+		fx.position = CalculatorSpawnPosition(moveFXPrefab.offset);
+		fx.GetComponent<SpriteRenderer>().flipX = isFlip;
 	}
 
 	public void SpawnSmokeFX()
 	{
-		Transform transform = _spawnPool.Spawn(smokeFXPrefab.prefab);
-		transform.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
+		Transform fx = _spawnPool.Spawn(smokeFXPrefab.prefab);
+		fx.position = CalculatorSpawnPosition(smokeFXPrefab.offset);
 	}
 
 	public void SpawnGroundSmashFX()
@@ -265,8 +265,8 @@ public class FighterEffectSpam : MonoBehaviour
 
 	public void SpawnBlockFX(Vector3 position)
 	{
-		Transform transform = _spawnPool.Spawn(blockFxPrefab.prefab);
-		transform.position = position;
+		Transform fx = _spawnPool.Spawn(blockFxPrefab.prefab);
+		fx.position = position;
 	}
 
 	public void ActiveSuperAuraFX()
