@@ -57,10 +57,10 @@ public class GhostEffect : MonoBehaviour
 	{
 		// Each ghost copies the fighter's pose at spawn time and then stays in place while the
 		// fighter moves on.
-		Transform transform = _spawnPool.Spawn(ghostPrefabs, _transform.position, _transform.rotation);
-		SpriteRenderer component = transform.GetComponent<SpriteRenderer>();
-		_ghostList.Add(component);
-		StartCoroutine(DelayDispawn(component));
+		Transform ghost = _spawnPool.Spawn(ghostPrefabs, _transform.position, _transform.rotation);
+		SpriteRenderer ghostRenderer = ghost.GetComponent<SpriteRenderer>();
+		_ghostList.Add(ghostRenderer);
+		StartCoroutine(DelayDispawn(ghostRenderer));
 	}
 
 	private IEnumerator DelayDispawn(SpriteRenderer trailPartRenderer)
