@@ -96,8 +96,8 @@ public class KiBlast : BaseSkill
         // Hit effect spawns only if something was struck, not when lifetime simply ran out.
         if (hitSmt)
         {
-            Transform t = owner.effectSpam.SpawnPrefab(detail.hitFx);
-            t.position = transform_.position;
+            Transform hitFx = owner.effectSpam.SpawnPrefab(detail.hitFx);
+            hitFx.position = transform_.position;
         }
 
     }

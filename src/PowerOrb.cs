@@ -148,8 +148,7 @@ public class PowerOrb : BaseSkill
   void move()
   {
     // The owner's pushed speed, starting at moveSpeed, less the opponent's push.
-    Vector3 ResizeTransfrom = transform.right * (m_speed_change_owner_skill - m_speed_cut_oppenent) * Time.deltaTime;
-    transform.position += ResizeTransfrom;
+    transform.position += transform.right * (m_speed_change_owner_skill - m_speed_cut_oppenent) * Time.deltaTime;
   }
   //check hit boxcast xung quanh theo kích thước của mình
   void CheckHit()
@@ -186,8 +185,8 @@ public class PowerOrb : BaseSkill
               hit_count_ += 1;
               m_hitDelayTime = Time.time; //thiết lập timedelay cho logic hit stances
               hitbox.parent.OnGetHit(Hit_Count, results[i].point);//dame nhẹ
-              var ef_3 = AIOwner.effectSpam.SpawnPrefab(Hit_Count.hitFx); //tao effect 1
-              ef_3.position = results[i].point;
+              var hitFx = AIOwner.effectSpam.SpawnPrefab(Hit_Count.hitFx); //tao effect 1
+              hitFx.position = results[i].point;
             }
           }
           else
@@ -197,8 +196,8 @@ public class PowerOrb : BaseSkill
             isMute = true;
             Destroy(gameObject, 1f);
             hitbox.parent.OnGetHit(Hit_Prepair_Data, results[i].point); //dame lần cuối
-            var ef_3 = AIOwner.effectSpam.SpawnPrefab(Hit_Prepair_Data.hitFx); //tao effect 1
-            ef_3.position = results[i].point;
+            var hitFx = AIOwner.effectSpam.SpawnPrefab(Hit_Prepair_Data.hitFx); //tao effect 1
+            hitFx.position = results[i].point;
             SuperSkillReloadParam reloadParamRetreat = new SuperSkillReloadParam(true, false, false);
             AIOwner.currentState.ReloadState(reloadParamRetreat); //finish skill
             break;
