@@ -21,7 +21,7 @@ public class Kameha : BaseSkill
 
     Transform transform_;
     float totalSlowForce;
-    float speedSlowForce = 1;
+    float facingSign = 1;
     float offsetBeam;
     SpriteRenderer midBeam;
     BoxCollider2D beamCollider;
@@ -86,13 +86,11 @@ public class Kameha : BaseSkill
 
     void SetPos()
     {
-        // Here speedSlowForce only holds the facing sign, +1 or -1, taken from the local x scale.
-        speedSlowForce = (transform.localScale.x > 0) ? 1 : -1;
+        // The facing sign, +1 or -1, taken from the local x scale.
+        facingSign = (transform.localScale.x > 0) ? 1 : -1;
         // The beam starts at its shortest length, just the start cap plus the end cap.
         offsetBeam = sWidth + eWidth;
-        Vector3 pos = endPoint.position;
-        pos = startPoint.position + startPoint.right * speedSlowForce * offsetBeam * transform.lossyScale.x;
-        endPoint.position = pos;
+        endPoint.position = startPoint.position + startPoint.right * facingSign * offsetBeam * transform.lossyScale.x;
 
         Vector2 boxSize = beamCollider.size;
         boxSize.x = offsetBeam;
@@ -173,8 +171,7 @@ public class Kameha : BaseSkill
                                 {
                                     hit1Open = true;
                                     ki.OppenentPushSpeed(sppedHitOpenent);
-                                    SuperSkillReloadParam p = new SuperSkillReloadParam(false, true, false);
-                                    owner.currentState.ReloadState(p);
+                                    owner.currentState.ReloadState(new SuperSkillReloadParam(false, true, false));
                                     break;
                                 }
                             }
@@ -204,8 +201,7 @@ public class Kameha : BaseSkill
                             hitbox.parent.OnGetHit(Hit0, hits[i].point);
                             Transform hitFx = owner.effectSpam.SpawnPrefab(Hit0.hitFx);
                             hitFx.position = hits[i].point;
-                            SuperSkillReloadParam p = new SuperSkillReloadParam(true, false, false);
-                            owner.currentState.ReloadState(p);
+                            owner.currentState.ReloadState(new SuperSkillReloadParam(true, false, false));
                         }
                     }
                 }
@@ -219,7 +215,7 @@ public class Kameha : BaseSkill
     public override bool CanHitOppenent()
     {
         // Tính toán vị trí của ô boxcast để DETECT vật thể, thay vì khoảng cách khi KI đơn vị là pixel
-        Vector3 direction = startPoint.right * speedSlowForce;
+        Vector3 direction = startPoint.right * facingSign;
         Vector3 originPos = startPoint.position;
         Vector3 otherPos = originPos + direction * 1000;
         Vector2 detec_size = new Vector2(2000, height);
@@ -264,14 +260,12 @@ public class Kameha : BaseSkill
     }
     void UpdateWidth()
     {
-        Vector3 direction = startPoint.right * speedSlowForce;
+        Vector3 direction = startPoint.right * facingSign;
         // Growth per frame is the own speed minus the opposing push, divided by world scale so the
         // length stays in local units. With speed 3, push 1, deltaTime 0.5 and scale 2, the length
         // grows by 0.5.
         offsetBeam = offsetBeam + (sppedHitOpenent - totalSlowForce) * Time.deltaTime / transform.lossyScale.x;
-        Vector3 pos = endPoint.position;
-        pos = startPoint.position + direction * (offsetBeam - 1) * transform.lossyScale.x;
-        endPoint.position = pos;
+        endPoint.position = startPoint.position + direction * (offsetBeam - 1) * transform.lossyScale.x;
 
         Vector2 boxSize = beamCollider.size;
         boxSize.x = offsetBeam;
@@ -297,8 +291,7 @@ public class Kameha : BaseSkill
         // is reloaded.
         if (offsetBeam < sWidth + eWidth)
         {
-            SuperSkillReloadParam p = new SuperSkillReloadParam(true, true, true);
-            owner.currentState.ReloadState(p);
+            owner.currentState.ReloadState(new SuperSkillReloadParam(true, true, true));
         }
     }
     void Pool(PathologicalGames.SpawnPool p_)
