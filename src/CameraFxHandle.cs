@@ -90,57 +90,57 @@ public class CameraFxHandle : SingletonMono<CameraFxHandle>
         if (height > barrierHeight || width > barrierDistance) targetZoom = 175;
         else targetZoom = 130;
 
-        float height_ = _camera.orthographicSize * 2f;
+        float viewHeight = _camera.orthographicSize * 2f;
         // View size in world units from the current, not target, zoom; e.g. size 130 at 16:9 gives
         // 260 tall and about 462 wide.
-        float width_ = height_ * Screen.width / Screen.height;
+        float viewWidth = viewHeight * Screen.width / Screen.height;
 
-        Vector3 v_ = ( f1 + f2 ) / 2; 
+        Vector3 center = ( f1 + f2 ) / 2; 
 
         // If f2 is outside the current view, the centre is pushed so f1 sits 5 units inside the
         // edge instead of using the midpoint.
-        if (Mathf.Abs(f2.x - trans.position.x) > width_ / 2)
+        if (Mathf.Abs(f2.x - trans.position.x) > viewWidth / 2)
         {
-            if (f1.x > f2.x) v_.x = f1.x - width_ / 2 + 5;
-            else v_.x = f1.x + width_ / 2 - 5;
+            if (f1.x > f2.x) center.x = f1.x - viewWidth / 2 + 5;
+            else center.x = f1.x + viewWidth / 2 - 5;
         }
 
-        if (Mathf.Abs(f2.y - trans.position.y) > height_ / 2)
+        if (Mathf.Abs(f2.y - trans.position.y) > viewHeight / 2)
         {
-            if (f1.y > f2.y) v_.y = f1.y - height_ / 2 + 20;
-            else v_.y = f1.y + height_ / 2 - 20;
+            if (f1.y > f2.y) center.y = f1.y - viewHeight / 2 + 20;
+            else center.y = f1.y + viewHeight / 2 - 20;
         }
 
         // The bounds clamps run after the follow offsets, so the map limits win; the bottom clamp
         // keeps the view no lower than 60 below ground.
-        float height_check = (v_.y - height_ / 2) - (currentMap.ground - 60);
-        if (height_check < 0)
+        float overshoot = (center.y - viewHeight / 2) - (currentMap.ground - 60);
+        if (overshoot < 0)
         {
-            v_.y -= height_check;
+            center.y -= overshoot;
         }
 
-        height_check = (v_.y + height_ / 2) - (currentMap.sky + 20);
-        if (height_check > 0)
+        overshoot = (center.y + viewHeight / 2) - (currentMap.sky + 20);
+        if (overshoot > 0)
         {
-            v_.y -= height_check;
+            center.y -= overshoot;
         }
 
         // The top clamp runs after the bottom one, so on a map shorter than the view the sky limit
         // takes priority.
-        height_check = (v_.x - width_ / 2) - (currentMap.left - 20);
-        if (height_check < 0)
+        overshoot = (center.x - viewWidth / 2) - (currentMap.left - 20);
+        if (overshoot < 0)
         {
-            v_.x -= height_check;
+            center.x -= overshoot;
         }
 
-        height_check = (v_.x + width_ / 2) - (currentMap.right + 20);
-        if (height_check > 0)
+        overshoot = (center.x + viewWidth / 2) - (currentMap.right + 20);
+        if (overshoot > 0)
         {
-            v_.x -= height_check;
+            center.x -= overshoot;
         }
 
-        v_.z = -30;
-        zoomPos = v_;
+        center.z = -30;
+        zoomPos = center;
 
         // Frame-rate scaled lerp, so the zoom eases toward its target rather than snapping.
         _camera.orthographicSize = Mathf.Lerp(_camera.orthographicSize, targetZoom, Time.deltaTime * 7);
