@@ -118,9 +118,9 @@ public class FighterMoveController2D : MonoBehaviour
 		// 3, a move of 5 becomes 2.
 		Vector2 colliderExtend = _boxCollider2D.size / 2.0f;
 
-		var posFlag = deltaMovement.x > 0;
+		var isMovePos = deltaMovement.x > 0;
 
-		if (posFlag)
+		if (isMovePos)
         {
 			var rightPos = _transform.position.x + colliderExtend.x;
 			if (rightPos + deltaMovement.x > _mapInfo.right)
