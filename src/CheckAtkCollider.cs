@@ -36,12 +36,12 @@ public class CheckAtkCollider : MonoBehaviour
 		if (_hasAtk)
 			return;
 
-		var org = _transform.position;
+		var origin = _transform.position;
 		Vector2 size = _boxCollider2D.size;
-		var ao = _transform.eulerAngles;
+		var angles = _transform.eulerAngles;
 		// A zero-distance box cast only tests overlap at the current pose, using the collider size
 		// and the Z rotation.
-		RaycastHit2D hit = Physics2D.BoxCast(org, size, ao.z, Vector2.zero, 0f, opMask);
+		RaycastHit2D hit = Physics2D.BoxCast(origin, size, angles.z, Vector2.zero, 0f, opMask);
 
 		if (hit != false && hit.collider != null)
 		{
