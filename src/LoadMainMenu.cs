@@ -27,7 +27,7 @@ public class LoadMainMenu : MonoBehaviour
         }
 
         // Scene index 3 never gets the banner after loading.
-        if (_index != 3)
+        if (_index != SceneIndex.Battle)
             SingletonMono<AdsManager>.I.ShowBanner();
     }
 
