@@ -35,8 +35,7 @@ public class AutoMoveFX : MonoBehaviour
   void Update()
   {
     // Speed scales moveDirection as given, so a non-unit direction changes the real speed.
-    Vector3 tmp = moveDirection * speed * Time.deltaTime;
-    _transform.position += tmp;
+    _transform.position += moveDirection * speed * Time.deltaTime;
   }
 }
 //play âm thanh
