@@ -61,7 +61,7 @@ public class KiBlast : BaseSkill
     /// <param name="dis"></param>
     void Move(Vector2 dis)
     {
-        RaycastHit2D hitTarget = Physics2D.Raycast(transform_.position, transform_.right, dis.magnitude, (int)targetMask);
+        RaycastHit2D hitTarget = Physics2D.Raycast(transform_.position, transform_.right, dis.magnitude, targetMask);
         if (hitTarget)
         {
             hitSmt = true;
@@ -96,8 +96,8 @@ public class KiBlast : BaseSkill
         // Hit effect spawns only if something was struck, not when lifetime simply ran out.
         if (hitSmt)
         {
-            Transform t = owner.effectSpam.SpawnPrefab(detail.hitFx);
-            t.position = transform_.position;
+            Transform hitFx = owner.effectSpam.SpawnPrefab(detail.hitFx);
+            hitFx.position = transform_.position;
         }
 
     }
