@@ -49,9 +49,9 @@ public class DailyTaskPanel : MonoBehaviour
 		bool result = false;
 		bool doubleDailyTaskReward = SingletonMono<DataManager>.I.saveData.doubleDailyTaskReward;
 		bool refreshDailyTaskReward = SingletonMono<DataManager>.I.saveData.refreshDailyTaskReward;
-		int num = 0;
-		int num2 = dailyTaskList.Length;
-		for (int i = 0; i < num2; i++)
+		int claimedCount = 0;
+		int taskCount = dailyTaskList.Length;
+		for (int i = 0; i < taskCount; i++)
 		{
 			ConfigDailyMissionRecord configDailyMissionRecord = ConfigDataManager.configDailyMission.records[i];
 			DailyTaskData dailyMission = SingletonMono<DataManager>.I.GetDailyMission(configDailyMissionRecord.id);
@@ -66,7 +66,7 @@ public class DailyTaskPanel : MonoBehaviour
 				dailyTaskList[i].LBL_TASK_PROGRESS.text = string.Format("PROGRESS: {0}/{1}", configDailyMissionRecord.target, configDailyMissionRecord.target);
 				dailyTaskList[i].LBL_CLAIM.text = "CLAIMED";
 				dailyTaskList[i].BTN_CLAIM.interactable = false;
-				num++;
+				claimedCount++;
 				continue;
 			}
 			if (dailyMission.number >= configDailyMissionRecord.target)
@@ -86,15 +86,15 @@ public class DailyTaskPanel : MonoBehaviour
 		BTN_DAILY_TASK_X2.interactable = !doubleDailyTaskReward;
 		BTN_DAILY_TASK_X2.image.material = ((!BTN_DAILY_TASK_X2.interactable) ? SingletonMono<GlobalGUI>.I.GrayscaleMaterial : null);
 		// Refresh is offered only when every row is claimed and it hasn't been used yet.
-		BTN_DAILY_TASK_REFRESH.interactable = !refreshDailyTaskReward && num == num2;
+		BTN_DAILY_TASK_REFRESH.interactable = !refreshDailyTaskReward && claimedCount == taskCount;
 		BTN_DAILY_TASK_REFRESH.image.material = ((!BTN_DAILY_TASK_REFRESH.interactable) ? SingletonMono<GlobalGUI>.I.GrayscaleMaterial : null);
 		return result;
 	}
 
 	private void InitButtonEvent()
 	{
-		int num = dailyTaskList.Length;
-		for (int i = 0; i < num; i++)
+		int taskCount = dailyTaskList.Length;
+		for (int i = 0; i < taskCount; i++)
 		{
 			// Copies the loop variable so each listener captures its own index rather than the
 			// final value.
@@ -155,12 +155,11 @@ public class DailyTaskPanel : MonoBehaviour
 		}
 		else
 		{
-			bool flag = SingletonMono<AdsManager>.I.ShowVideo(AdsVideoEnd_DoubleReward);
-			if (!flag)
+			if (!SingletonMono<AdsManager>.I.ShowVideo(AdsVideoEnd_DoubleReward))
 			{
-				MessageDialogParams messageDialogParams2 = new MessageDialogParams();
-				messageDialogParams2.msg = "Ads not available! Please come back later!";
-				DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams2);
+				MessageDialogParams messageDialogParams = new MessageDialogParams();
+				messageDialogParams.msg = "Ads not available! Please come back later!";
+				DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
 			}
 		}
 	}
@@ -187,12 +186,11 @@ public class DailyTaskPanel : MonoBehaviour
 		}
 		else
 		{
-			bool flag = SingletonMono<AdsManager>.I.ShowVideo(AdsVideoEnd_RefreshTask);
-			if (!flag)
+			if (!SingletonMono<AdsManager>.I.ShowVideo(AdsVideoEnd_RefreshTask))
 			{
-				MessageDialogParams messageDialogParams2 = new MessageDialogParams();
-				messageDialogParams2.msg = "Ads not available! Please come back later!";
-				DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams2);
+				MessageDialogParams messageDialogParams = new MessageDialogParams();
+				messageDialogParams.msg = "Ads not available! Please come back later!";
+				DialogManager.Show(DialogIndex.MessageDialog, messageDialogParams);
 			}
 		}
 	}
