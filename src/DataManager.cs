@@ -227,19 +227,19 @@ public class DataManager : SingletonMono<DataManager>
     {
         saveData.rewardVideoView++;
         saveData.totalAdsWatched++;
-        bool flag = false;
+        bool unlockMessageShown = false;
         foreach (ConfigFighterRecord item in ConfigDataManager.configFighter.records)
         {
             if (item.price_type == CurrencyType.ADS && !IsUnlockCharacter(item.name) && item.unlock_price <= saveData.totalAdsWatched)
             {
                 saveData.UnlockNewCharacter(item.name);
-                if (!flag)
+                if (!unlockMessageShown)
                 {
                     MessageDialogParams _params = new MessageDialogParams();
                     _params.msg = "You have unlocked a new warrior through view Ads!!";
                     DialogManager.Show(DialogIndex.MessageDialog, _params);
                 }
-                flag = true;
+                unlockMessageShown = true;
             }
         }
         SaveGameData();
@@ -536,19 +536,19 @@ public class DataManager : SingletonMono<DataManager>
     {
         saveData.rewardVideoView++;
         saveData.totalAdsWatched++;
-        bool flag = false;
+        bool unlockMessageShown = false;
         foreach (ConfigFighterRecord item in ConfigDataManager.configFighter.records)
         {
             if (item.price_type == CurrencyType.ADS && !IsUnlockCharacter(item.name) && item.unlock_price <= saveData.totalAdsWatched)
             {
                 saveData.UnlockNewCharacter(item.name);
-                if (!flag)
+                if (!unlockMessageShown)
                 {
                     MessageDialogParams _params = new MessageDialogParams();
                     _params.msg = "You have unlocked a new warrior through view Ads!!";
                     DialogManager.Show(DialogIndex.MessageDialog, _params);
                 }
-                flag = true;
+                unlockMessageShown = true;
             }
         }
         SaveGameData();
