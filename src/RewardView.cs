@@ -122,8 +122,8 @@ public class RewardView : View
     private void UpdateRebornButton(bool available)
     {
         // The callback's argument is ignored; availability is always re-queried from AdsManager.
-        bool image = SingletonMono<AdsManager>.I.IsVideoAvaiable();
-        BTN_REBORN.GetComponent<Button>().image.material = (image ? null : SingletonMono<GlobalGUI>.I.GrayscaleMaterial);
+        bool videoAvailable = SingletonMono<AdsManager>.I.IsVideoAvaiable();
+        BTN_REBORN.GetComponent<Button>().image.material = (videoAvailable ? null : SingletonMono<GlobalGUI>.I.GrayscaleMaterial);
     }
 
     private void WatchAdsForDoubleReward()
@@ -147,8 +147,7 @@ public class RewardView : View
             // The results screen is dismissed before the video so it is not visible behind or
             // after the ad.
             ViewManager.SwitchView(ViewIndex.EmptyView);
-            bool flag = SingletonMono<AdsManager>.I.ShowVideo(new Action<AdsManager.AdsVideoEndError>(OnRebornVideoEnd));
-            if (!flag)
+            if (!SingletonMono<AdsManager>.I.ShowVideo(OnRebornVideoEnd))
             {
                 MessageDialogParams messageDialogParams = new MessageDialogParams();
                 messageDialogParams.msg = "Ads not available! Please come back later!";
@@ -231,14 +230,14 @@ public class RewardView : View
     {
         // A failed or skipped video still pays the base amount once; only a completed video
         // doubles it, e.g. 80 + 10 becomes 180.
-        int num = 1;
+        int multiplier = 1;
         if (error == AdsManager.AdsVideoEndError.None)
         {
-            num = 2;
+            multiplier = 2;
             SingletonMono<DataManager>.I.ViewRewaredAds();
             Singleton<GameDataManager>.I.WatchAds("DOUBLE_REWARD_GAME");
         }
-        SingletonMono<DataManager>.I.AddZeni((reward + bonus) * num);
+        SingletonMono<DataManager>.I.AddZeni((reward + bonus) * multiplier);
         SingletonMono<GameManager>.I.ClearToMenu();
         SingletonMono<InGameManager>.I.ChangeScene();
     }
@@ -250,21 +249,20 @@ public class RewardView : View
         // right away.
         if (SingletonMono<DataManager>.I.saveData.rewardVideoView < 20 && SingletonMono<AdsManager>.I.IsVideoAvaiable())
         {
-            int num = reward + bonus;
+            int total = reward + bonus;
             MessageWithOptionDialogParams messageWithOptionDialogParams = new MessageWithOptionDialogParams();
             messageWithOptionDialogParams.option = "Watch";
             messageWithOptionDialogParams.defaultOption = "Claim";
             // Closing the dialog with back claims the normal reward, so dismissing it never loses
             // the winnings.
-            messageWithOptionDialogParams.OnBackButton = new Action(ClaimReward);
-            messageWithOptionDialogParams.OnOptionButton = new Action(WatchAdsForDoubleReward);
-            messageWithOptionDialogParams.msg = string.Format("Watch ads to x2 your reward ({0}x2 Zeni)!!", num);
+            messageWithOptionDialogParams.OnBackButton = ClaimReward;
+            messageWithOptionDialogParams.OnOptionButton = WatchAdsForDoubleReward;
+            messageWithOptionDialogParams.msg = string.Format("Watch ads to x2 your reward ({0}x2 Zeni)!!", total);
             DialogManager.Show(DialogIndex.MessageWithOptionDialog, messageWithOptionDialogParams);
         }
         else
         {
-            int num = reward + bonus;
-            SingletonMono<DataManager>.I.AddZeni(num);
+            SingletonMono<DataManager>.I.AddZeni(reward + bonus);
             SingletonMono<GameManager>.I.ClearToMenu();
             SingletonMono<InGameManager>.I.ChangeScene();
         }
