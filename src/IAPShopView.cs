@@ -91,9 +91,7 @@ public class IAPShopView : View
 		messageWithOptionDialogParams.isWatchAds = true;
 		messageWithOptionDialogParams.option = "Watch";
 		messageWithOptionDialogParams.defaultOption = "Back";
-		// Both names point to the same object, so each handler set here lands on one dialog.
-		MessageWithOptionDialogParams messageWithOptionDialogParams2 = messageWithOptionDialogParams;
-		messageWithOptionDialogParams2.OnBackButton = delegate
+		messageWithOptionDialogParams.OnBackButton = delegate
 		{
 		};
 		messageWithOptionDialogParams.OnOptionButton = delegate
