@@ -227,7 +227,7 @@ public class MenuView : View
     {
         // This relies on the combo pack DialogIndex values being consecutive from
         // BuyComboPack1Dialog.
-        DialogManager.Show((DialogIndex)(DialogIndex.BuyComboPack1Dialog + index));
+        DialogManager.Show(DialogIndex.BuyComboPack1Dialog + index);
     }
 
     public void OnDailyMission()
@@ -386,8 +386,7 @@ public class MenuView : View
         int seconds = totalSeconds % 60;
         int minutes = (totalSeconds / 60) % 60;
         int hour = totalSeconds / 3600;
-        string strText = string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minutes, seconds);
-        return strText;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", hour, minutes, seconds);
     }
 
     //Totalseconds remain from now to next Day.
@@ -446,7 +445,7 @@ public class MenuView : View
         }
         else
         {
-            DialogManager.Show((DialogIndex)(DialogIndex.BuyFighterPack1Dialog + index));
+            DialogManager.Show(DialogIndex.BuyFighterPack1Dialog + index);
         }
     }
 
