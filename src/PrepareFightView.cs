@@ -15,11 +15,11 @@ public class PrepareFightView : View
 		base.Setup(viewParams);
 		// Skins come from the fighter config, indexed by the player and npc ids; setup pose resets
 		// slots so the new skin's attachments show.
-		ConfigFighterRecord configFighterRecord = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player];
-		this.p1Image.Skeleton.SetSkin(configFighterRecord.skin_name);
+		ConfigFighterRecord playerRecord = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.player];
+		this.p1Image.Skeleton.SetSkin(playerRecord.skin_name);
 		this.p1Image.Skeleton.SetSlotsToSetupPose();
-		ConfigFighterRecord configFighterRecord2 = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
-		this.p2Image.Skeleton.SetSkin(configFighterRecord2.skin_name);
+		ConfigFighterRecord npcRecord = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
+		this.p2Image.Skeleton.SetSkin(npcRecord.skin_name);
 		this.p2Image.Skeleton.SetSlotsToSetupPose();
 	}
 
@@ -56,8 +56,7 @@ public class PrepareFightView : View
 
 	private void StartBattle()
 	{
-		LoadBattle loadBattle = SingletonMono<GlobalGUI>.I.loadBattle;
-		loadBattle.EnterBattle(new Action(PrepareFightView.OnBattleEntered));
+		SingletonMono<GlobalGUI>.I.loadBattle.EnterBattle(PrepareFightView.OnBattleEntered);
 	}
 
 	/// <summary>
