@@ -74,9 +74,8 @@ public class AdsIronSource : Singleton<AdsIronSource>
     {
         if (onVideoEnded != null)
         {
-            // The cast relies on the enum order: 1 is None (rewarded), 0 is UserCancel, so a close
-            // with no reward event reports a cancel.
-            onVideoEnded((AdsManager.AdsVideoEndError)(mIsVideoDone ? 1 : 0));
+            // A close with no reward event reports a cancel.
+            onVideoEnded(mIsVideoDone ? AdsManager.AdsVideoEndError.None : AdsManager.AdsVideoEndError.UserCancel);
             // Cleared so the callback runs at most once per show, even if the close event fires
             // again.
             onVideoEnded = null;
@@ -245,7 +244,7 @@ public class AdsIronSource : Singleton<AdsIronSource>
     {
         // Skipped when ads are removed, on the scene with build index 3, or while the daily reward
         // popup is open.
-        if (SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || SceneManager.GetActiveScene().buildIndex == 3 || Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
+        if (SingletonMono<AdsManager>.I.IsBoughtRemoveAds() || SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle || Singleton<DailyRewardManager>.I.IsDailyRewardPopupOpen())
         {
             return;
         }

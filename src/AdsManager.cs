@@ -125,9 +125,6 @@ public class AdsManager : SingletonMono<AdsManager>
         Singleton<AdsIronSource>.I.LoadBanner();
     }
 
-    /// <summary>
-    /// AdsIronSource casts 0 and 1 to these values, so their order must stay the same.
-    /// </summary>
     public enum AdsVideoEndError
     {
         UserCancel,

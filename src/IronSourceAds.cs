@@ -154,8 +154,7 @@ public class IronSourceAds{
         {
             return;
         }
-        Scene activeScene = SceneManager.GetActiveScene();
-        if (activeScene.buildIndex == 3)
+        if (SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle)
         {
             return;
         }
@@ -171,8 +170,7 @@ public class IronSourceAds{
         {
             return;
         }
-        Scene activeScene = SceneManager.GetActiveScene();
-        if (activeScene.buildIndex == 3)
+        if (SceneManager.GetActiveScene().buildIndex == SceneIndex.Battle)
         {
             return;
         }
