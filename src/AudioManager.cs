@@ -17,17 +17,17 @@ public class AudioManager : SingletonMono<AudioManager>
         int size = sounds.Length;
         for (int i = 0; i < size; i++)
         {
-            GameObject obj = new GameObject("sound_" + i);
-            obj.transform.SetParent(transform);
-            sounds[i].SetSource(obj.AddComponent<AudioSource>());
+            GameObject soundObject = new GameObject("sound_" + i);
+            soundObject.transform.SetParent(transform);
+            sounds[i].SetSource(soundObject.AddComponent<AudioSource>());
         }
 
         size = musics.Length;
         for (int i = 0; i < size; i++)
         {
-            GameObject obj = new GameObject("music_" + i);
-            obj.transform.SetParent(transform);
-            musics[i].SetSource(obj.AddComponent<AudioSource>());
+            GameObject musicObject = new GameObject("music_" + i);
+            musicObject.transform.SetParent(transform);
+            musics[i].SetSource(musicObject.AddComponent<AudioSource>());
         }
     }
 
