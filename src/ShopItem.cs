@@ -52,9 +52,9 @@ public class ShopItem : MonoBehaviour
 		}
 		else if (type == CurrencyType.DIRECT_ADS)
 		{
-			Vector3 localPosition2 = LBL_PRICE.transform.localPosition;
-			localPosition2.x = 19f;
-			LBL_PRICE.transform.localPosition = localPosition2;
+			Vector3 localPosition = LBL_PRICE.transform.localPosition;
+			localPosition.x = 19f;
+			LBL_PRICE.transform.localPosition = localPosition;
 			LBL_PRICE.gameObject.SetActive(value: false);
 			VIEWADS.gameObject.SetActive(value: true);
 			// currentAmong is read only here; with 2 of 5 watched this shows "View 2/5 Ads".
