@@ -193,12 +193,12 @@ public class ViewManager : SingletonMono<ViewManager>
 		// is reused rather than destroyed.
 		if (this.curView != null)
 		{
-			Texture2D[] array = this.curView.texturesUnloadWhenDestroy;
-			for (int i = 0; i < array.Length; i++)
+			Texture2D[] textures = this.curView.texturesUnloadWhenDestroy;
+			for (int i = 0; i < textures.Length; i++)
 			{
-				if (array[i] != null)
+				if (textures[i] != null)
 				{
-					Resources.UnloadAsset(array[i]);
+					Resources.UnloadAsset(textures[i]);
 				}
 			}
 			this.spawnPool.Despawn(this.curView.transform);
