@@ -60,8 +60,7 @@ public class ViewManager : SingletonMono<ViewManager>
 		// Throws when the stack is empty, so callers must only go back after at least one switch
 		// has been recorded.
 		int index = ViewManager.stackView.Count - 1;
-		ViewIndex viewIndex = ViewManager.stackView[index];
-		ViewManager.SwitchView(viewIndex, viewParams, switchAction);
+		ViewManager.SwitchView(ViewManager.stackView[index], viewParams, switchAction);
 	}
 
 	public static void BackEmptyWithView(ViewIndex viewID, ViewParams viewParams = null, Action switchAction = null)
