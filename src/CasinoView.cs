@@ -361,14 +361,14 @@ public partial class CasinoView : View {
                                 // The prize is multiplied by 2 only when the video ends with no
                                 // error. Otherwise the base amount is paid, but the view is still
                                 // counted.
-                                int msg_type = 1;
+                                int multiplier = 1;
                                 if (error == AdsManager.AdsVideoEndError.None) {
                                     Singleton<GameDataManager>.I.WatchAds ("CASINO_REWARD");
-                                    msg_type = 2;
+                                    multiplier = 2;
                                 }
 
                                 SingletonMono<DataManager>.I.ViewRewaredAds ();
-                                GetCasinoReward (type, amount * msg_type);
+                                GetCasinoReward (type, amount * multiplier);
                             });
                         },
                         msg = string.Format ("Watch ads to x2 your reward ({0} {1})!!", amount * 2, type == CasinoRewardType.ZENI ? "Zeni" : "Diamond"),
