@@ -214,8 +214,7 @@ public class ArcadeView : View
                 // The tournament entry is named from the saved pick, which SetChooseFighter keeps
                 // equal to chooseFighter.
                 string player = ConfigDataManager.configFighter.records[SingletonMono<DataManager>.I.saveData.lastHeroChoose].name;
-                TournamentManager tournament = Singleton<TournamentManager>.I;
-                tournament.JoinTournament(player);
+                Singleton<TournamentManager>.I.JoinTournament(player);
                 SingletonMono<GlobalGUI>.I.loadUIView.StartoadView(() =>
                 {
                     ViewManager.SwitchView(ViewIndex.TournamentMainView);
