@@ -1,6 +1,6 @@
 /// <summary>
 /// Fighter sounds. BEAM, KAMEHAMEHA_BLOCK, DEAD, DEAD_STROKE, GHOST_ROLLING, NORMAL_ATTACK and
-/// Vocal_Phong_9 are used only by the draft state and skill files.
+/// Vocal_Phong_9 are used only by NormalMoveState, NormalSkillState, DieState and UltimateMoveState2.
 /// </summary>
 public enum SoundIndex
 {
