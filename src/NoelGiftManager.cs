@@ -72,13 +72,13 @@ public class NoelGiftManager : Singleton<NoelGiftManager>, ISaveData
     public double GetRemainTime()
     {
         // ClaimedDay is stored as text. If it is missing or cannot be parsed, the result is 0.
-        if (DateTime.TryParse(m_Data.ClaimedDay, out var nextClaimDay))
+        if (DateTime.TryParse(m_Data.ClaimedDay, out var claimedAt))
         {
             // The wait ends one day after the claim. For example, claimed at 10:00 and now 22:00
             // the same day gives 12 h = 43200 s. Once the day has passed, the result is held at 0,
             // not negative.
-            var claimtime = nextClaimDay.AddDays(1).Subtract(DateTime.Now);
-            return Math.Max(claimtime.TotalSeconds, 0);
+            var timeLeft = claimedAt.AddDays(1).Subtract(DateTime.Now);
+            return Math.Max(timeLeft.TotalSeconds, 0);
         }
 
         return 0;
