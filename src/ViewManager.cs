@@ -60,8 +60,7 @@ public class ViewManager : SingletonMono<ViewManager>
 		// Throws when the stack is empty, so callers must only go back after at least one switch
 		// has been recorded.
 		int index = ViewManager.stackView.Count - 1;
-		ViewIndex viewIndex = ViewManager.stackView[index];
-		ViewManager.SwitchView(viewIndex, viewParams, switchAction);
+		ViewManager.SwitchView(ViewManager.stackView[index], viewParams, switchAction);
 	}
 
 	public static void BackEmptyWithView(ViewIndex viewID, ViewParams viewParams = null, Action switchAction = null)
@@ -193,12 +192,12 @@ public class ViewManager : SingletonMono<ViewManager>
 		// is reused rather than destroyed.
 		if (this.curView != null)
 		{
-			Texture2D[] array = this.curView.texturesUnloadWhenDestroy;
-			for (int i = 0; i < array.Length; i++)
+			Texture2D[] textures = this.curView.texturesUnloadWhenDestroy;
+			for (int i = 0; i < textures.Length; i++)
 			{
-				if (array[i] != null)
+				if (textures[i] != null)
 				{
-					Resources.UnloadAsset(array[i]);
+					Resources.UnloadAsset(textures[i]);
 				}
 			}
 			this.spawnPool.Despawn(this.curView.transform);
