@@ -51,7 +51,7 @@ public class BaseCharacter : MonoBehaviour
     private int _currentHp;
     protected float superKiThreshold;
     private float _ki;
-    protected int comboIndex;
+    protected int def;
     protected HitDataIndexName currentHitDataIndex;
 
 

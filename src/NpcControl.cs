@@ -130,7 +130,7 @@ public class NpcControl : BaseCharacter
 		KI = superKiThreshold / 2f;
 		maxHp = currentPowerData.maxHP;
 		HP = maxHp;
-		comboIndex = currentPowerData.def;
+		def = currentPowerData.def;
 		LoadAllDataForCurrentPowerLevel();
 	}
 
@@ -153,7 +153,7 @@ public class NpcControl : BaseCharacter
 			// HP keeps the damage already taken: it grows by the max HP difference between levels.
 			// Example: 60 of 100 HP, new max 150, gives 110.
 			HP = HP + (maxHp - previousPowerData.maxHP);
-			comboIndex = currentPowerData.def;
+			def = currentPowerData.def;
 			if (currentPowerData.ultimateCustom == "S1")
 			{
 				ultimateMoveState = new NPCUltimateMoveS1State(this);

@@ -67,7 +67,7 @@ public class PlayerControl : BaseCharacter
 			// can exceed maxHp.
 			HP = SingletonMono<GameManager>.I.currentHP * (SingletonMono<GameManager>.I.BoostHp ? 2 : 1);
 		}
-		comboIndex = currentPowerData.def;
+		def = currentPowerData.def;
 		LoadData();
 	}
 
@@ -110,7 +110,7 @@ public class PlayerControl : BaseCharacter
 			// HP grows by the difference between the two max HP values, keeping damage already
 			// taken; for example 600 of 1000 becoming max 1400 gives 1000.
 			HP += maxHp - (int)(previousPowerData.maxHP * ((!SingletonMono<GameManager>.I.BoostHp) ? 1f : 1.5f));
-			comboIndex = currentPowerData.def;
+			def = currentPowerData.def;
 			// ultimateCustom picks which ultimate state class is used; any other value falls back
 			// to the base ultimate state.
 			if (currentPowerData.ultimateCustom == "S1")
